@@ -59,7 +59,7 @@ namespace SEM.AutoBid.UI
         private string mainGridLayoutFolder = "layout";
         private object logLocker = new object();
         private Dictionary<int, List<string>> dicTaskLogs = new Dictionary<int, List<string>>();
-        private BidDevice LastLayoutDevice = BidDevice.AllDevice;
+        private BidDevice LastLayoutDevice = BidDevice.None;
         public TreeListNode CurrentAccountTreeNode
         {
             get
@@ -190,7 +190,7 @@ namespace SEM.AutoBid.UI
             // Only tasks in Nomal status have their cached words reset; running or scheduled tasks
             // keep their cached words.
             AutoBidWordCacheManager.ResetWords(from t in allTasksBySyncIds
-                where t.TaskStatus == SEM.Autobid.Common.TaskModel.TaskStatus.Nomal
+                where t.TaskStatus == SEM.Autobid.Common.TaskModel.TaskStatus.Idle
                 select t.Id);
             // The visible panels are force-refreshed only when the focused account was among the
             // synced ones.
@@ -487,8 +487,8 @@ namespace SEM.AutoBid.UI
         /// </summary>
         private void RefreshTaskTreeControl(AutoBidTask currentTask)
         {
-            this.buttonDeleteTask.Enabled = (currentTask != null) && (currentTask.TaskStatus == SEM.Autobid.Common.TaskModel.TaskStatus.Nomal);
-            this.buttonEditTask.Enabled = (currentTask != null) && (currentTask.TaskStatus == SEM.Autobid.Common.TaskModel.TaskStatus.Nomal);
+            this.buttonDeleteTask.Enabled = (currentTask != null) && (currentTask.TaskStatus == SEM.Autobid.Common.TaskModel.TaskStatus.Idle);
+            this.buttonEditTask.Enabled = (currentTask != null) && (currentTask.TaskStatus == SEM.Autobid.Common.TaskModel.TaskStatus.Idle);
             this.RefreshTaskTree();
         }
 
@@ -564,7 +564,7 @@ namespace SEM.AutoBid.UI
                 IsStopAccountException = (copyTask == null) ? true : copyTask.IsStopAccountException,
                 StrategyOverlimitedPrice = (copyTask == null) ? SEM.Autobid.Common.TaskModel.StrategyOverlimitedPrice.ContinueUse : copyTask.StrategyOverlimitedPrice,
                 StrategyReachedPosition = (copyTask == null) ? SEM.Autobid.Common.TaskModel.StrategyReachedPosition.Adjust : copyTask.StrategyReachedPosition,
-                TaskStatus = SEM.Autobid.Common.TaskModel.TaskStatus.Nomal,
+                TaskStatus = SEM.Autobid.Common.TaskModel.TaskStatus.Idle,
                 CycleTimes = 1,
                 AssignedPrecision = (copyTask == null) ? 1f : copyTask.AssignedPrecision,
                 ForbidKeywords = (copyTask == null) ? new string[0] : copyTask.ForbidKeywords,

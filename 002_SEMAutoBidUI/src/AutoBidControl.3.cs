@@ -8,6 +8,7 @@ using DevExpress.XtraTreeList;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.Utils;
 using SEM.Common;
+using SEM.CrawlerComm;
 using SEM.Autobid.Common;
 using SEM.AutoBid.Business;
 using SEM.Autobid.Common.KeywordModel;
@@ -459,7 +460,7 @@ namespace SEM.AutoBid.UI
             lastTreeAccountId = this.CurrentAccount.ID;
 
             // A load still running for an earlier account is cancelled before a new one starts.
-            if (accountTreeThread != null && accountTreeThread.Status == CustomThreadStatus.Running)
+            if (accountTreeThread != null && accountTreeThread.Status == ThreadWorkerStates.Running)
             {
                 accountTreeThread.Cancel();
             }

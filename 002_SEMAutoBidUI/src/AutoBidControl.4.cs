@@ -15,8 +15,10 @@ namespace SEM.AutoBid.UI
 	using SEM.Autobid.Common.Common;
 	using SEM.Autobid.Common.KeywordModel;
 	using SEM.Autobid.Common.TaskModel;
+	using SEM.Autobid.Common.SEMModelExtension;
 	using SEM.AutoBid.Business;
 	using SEM.Common;
+	using SEM.CrawlerComm;
 
     public partial class AutoBidControl : XtraUserControl
     {
@@ -35,7 +37,7 @@ namespace SEM.AutoBid.UI
 
             if (customNode.isSEMObject && customNode.SEMObject is SEMPlanData)
             {
-                result = LocalDataBLL.Default.GetKeywordByCondition(CurrentAccount.ID, new List<long> { customNode.ID });
+                result = LocalDataBLL.Default.GetKeywordByCondition(CurrentAccount.ID, new List<long> { customNode.ID }, null);
             }
             else if (customNode.isSEMObject && customNode.SEMObject is SEMUnitData)
             {
@@ -218,7 +220,7 @@ namespace SEM.AutoBid.UI
 
             // A running load for the previous task is cancelled first; its completion callback
             // checks IsCancelled and does nothing, so stale words never reach the grid.
-            if (this.wordThread != null && this.wordThread.Status == CustomThreadStatus.Running)
+            if (this.wordThread != null && this.wordThread.Status == ThreadWorkerStates.Running)
             {
                 this.wordThread.Cancel();
             }
@@ -645,7 +647,7 @@ namespace SEM.AutoBid.UI
         /// </summary>
         private void RefreshOperationButton(AutoBidTask currentTask)
         {
-            if (currentTask != null && currentTask.TaskStatus == TaskStatus.Stoped && wordSource.Any())
+            if (currentTask != null && currentTask.TaskStatus == TaskStatus.Idle && wordSource.Any())
             {
                 this.dropDownButtonSelect.Enabled = true;
                 this.dropDownButtonRemove.Enabled = true;
@@ -667,7 +669,7 @@ namespace SEM.AutoBid.UI
                 this.simpleButtonImport.Enabled = true;
             }
 
-            if (currentTask != null && currentTask.TaskStatus == TaskStatus.Stoped && wordSource.Any())
+            if (currentTask != null && currentTask.TaskStatus == TaskStatus.Idle && wordSource.Any())
             {
                 this.dropDownButtonGetPosition.Enabled = true;
             }

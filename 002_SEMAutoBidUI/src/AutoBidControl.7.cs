@@ -98,23 +98,23 @@ namespace SEM.AutoBid.UI
             }
             else if (e.Item == barButtonSelectExact)
             {
-                SelectRowByProperty(w => w.Keyword.MatchType == WordMatchType.EXACT);
+                SelectRowByProperty(w => w.Keyword.MatchType == WordMatchType.Exact);
             }
             else if (e.Item == barButtonSelectAbroad)
             {
-                SelectRowByProperty(w => w.Keyword.MatchType == WordMatchType.ABROAD);
+                SelectRowByProperty(w => w.Keyword.MatchType == WordMatchType.Broad);
             }
             else if (e.Item == barButtonSelectPhraseCore)
             {
-                SelectRowByProperty(w => w.Keyword.MatchType == WordMatchType.PHRASE_CORE);
+                SelectRowByProperty(w => w.Keyword.MatchType == WordMatchType.PhraseCore);
             }
             else if (e.Item == barButtonSelectPhraseExact)
             {
-                SelectRowByProperty(w => w.Keyword.MatchType == WordMatchType.PHRASE_EXACT);
+                SelectRowByProperty(w => w.Keyword.MatchType == WordMatchType.PhraseExact);
             }
             else if (e.Item == barButtonSelectPhraseSynonyms)
             {
-                SelectRowByProperty(w => w.Keyword.MatchType == WordMatchType.PHRASE_SYNONYMS);
+                SelectRowByProperty(w => w.Keyword.MatchType == WordMatchType.PhraseSynonyms);
             }
         }
 
@@ -537,13 +537,13 @@ namespace SEM.AutoBid.UI
                         item.PcCompetitorDomain = new string[0];
                         item.PcAdDistribution = new int[0];
 
-                        if (device == BidDevice.PC || device == BidDevice.Both)
+                        if (device == BidDevice.PC || device == BidDevice.PCAndMobile)
                         {
                             item.PcCurrentPositionType = 0;
                             item.PcCurrentPosition = 0;
                         }
 
-                        if (device == BidDevice.Mobile || device == BidDevice.Both)
+                        if (device == BidDevice.Mobile || device == BidDevice.PCAndMobile)
                         {
                             item.MoblieCurrentPositionType = 0;
                             item.MoblieCurrentPosition = 0;

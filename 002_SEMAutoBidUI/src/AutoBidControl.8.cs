@@ -191,10 +191,10 @@ namespace SEM.AutoBid.UI
         {
             var words = this.GetSelectedWords();
             int selectedWordsCount = words == null ? 0 : words.Count();
-            bool taskUnrun = this.CurrentTask.TaskStatus == TaskStatus.已停止;
+            bool taskUnrun = this.CurrentTask.TaskStatus == TaskStatus.Idle;
             // An empty selection counts as in process, which disables every item guarded by this
             // flag.
-            bool isSelectedWordsInProcess = selectedWordsCount == 0 || words.Any(w => w.BidData.Status == AutoBidKeywordStatus.排队中 || w.BidData.Status == AutoBidKeywordStatus.竞价中);
+            bool isSelectedWordsInProcess = selectedWordsCount == 0 || words.Any(w => w.BidData.Status == AutoBidKeywordStatus.NormalWaitBid || w.BidData.Status == AutoBidKeywordStatus.竞价中);
 
             // Removing keywords and starting a bid on a selection are only allowed while the task
             // is stopped.

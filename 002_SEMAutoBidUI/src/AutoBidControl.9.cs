@@ -306,9 +306,9 @@ namespace SEM.AutoBid.UI
             }
 
             List<AutoBidTask> totalTask = this.GetTasksFromTaskTree();
-            // Only tasks in the Completing status count as running. These are the ones that are
+            // Only tasks in the Running status count as running. These are the ones that are
             // asked about and then cancelled.
-            IEnumerable<AutoBidTask> tasks = totalTask.Where(t => t.TaskStatus == TaskStatus.Completing);
+            IEnumerable<AutoBidTask> tasks = totalTask.Where(t => t.TaskStatus == TaskStatus.Running);
             if (tasks.Any())
             {
                 // A forced close skips the question but still cancels the running tasks and saves

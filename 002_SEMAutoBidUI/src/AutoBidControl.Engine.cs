@@ -83,7 +83,7 @@ namespace SEM.AutoBid.UI
             // split by the banned flag, and only unbanned words are bid on.
             words.ForEach(w =>
             {
-                if (w.BidData.Status != AutoBidKeywordStatus.获取排名)
+                if (w.BidData.Status != AutoBidKeywordStatus.WaitingGetPosition)
                 {
                     if (w.IsBanned)
                         bannedWords.Add(w);
@@ -134,7 +134,7 @@ namespace SEM.AutoBid.UI
             }
             unbannedWords.ForEach(w =>
             {
-                w.BidData.Status = AutoBidKeywordStatus.待竞价;
+                w.BidData.Status = AutoBidKeywordStatus.Waiting;
             });
             //重置所有关键词的状态
             var dbWords = AutoBidWordCacheManager.GetTaskWords(task.Id);
@@ -217,7 +217,7 @@ namespace SEM.AutoBid.UI
             }
             // PC bidding uses left, top and right positions; at least one of them must be above
             // zero.
-            if (task.BidDevice == BidDevice.电脑)
+            if (task.BidDevice == BidDevice.PC)
             {
                 if (task.LeftDesiredPosition <= 0 && task.TopDesiredPosition <= 0 &&
                     task.RightDesiredPosition <= 0)
@@ -264,7 +264,7 @@ namespace SEM.AutoBid.UI
                 }
             }
             // Mobile bidding has no left position, so only top and right are checked.
-            if (task.BidDevice == BidDevice.移动)
+            if (task.BidDevice == BidDevice.Mobile)
             {
                 if (task.TopDesiredPosition <= 0 &&
                     task.RightDesiredPosition <= 0)
@@ -327,7 +327,7 @@ namespace SEM.AutoBid.UI
                 }
                 return false;
             }
-            if (task.TaskStatus == TaskStatus.运行中)
+            if (task.TaskStatus == TaskStatus.Running)
             {
                 errorMsg = "该任务正在运行。";
                 if (isShowMessage)
@@ -338,7 +338,7 @@ namespace SEM.AutoBid.UI
             }
             //检查有多少其他账户开启了任务。
             var tasks = GetTasksFromTaskTree();
-            var runningTaskCount = tasks.Where(t => t.TaskStatus == TaskStatus.运行中).Count();
+            var runningTaskCount = tasks.Where(t => t.TaskStatus == TaskStatus.Running).Count();
             if (runningTaskCount >= CommonConfigManager.InternalConfig.MaxRunningTaskCount)
             {
                 errorMsg = $"为保证您的竞价质量，最多同时运行{CommonConfigManager.InternalConfig.MaxRunningTaskCount}个任务，您已经达到运行上限。";

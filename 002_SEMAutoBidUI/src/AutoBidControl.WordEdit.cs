@@ -256,15 +256,15 @@ namespace SEM.AutoBid.UI
                 }
                 else if (e.Item == barButtonGridSetPhraseCore)
                 {
-                    editMatchType = WordMatchType.Core;
+                    editMatchType = WordMatchType.PhraseCore;
                 }
                 else if (e.Item == barButtonGridSetPhraseExact)
                 {
-                    editMatchType = WordMatchType.Precise;
+                    editMatchType = WordMatchType.PhraseExact;
                 }
                 else if (e.Item == barButtonGridSetPhraseSynonyms)
                 {
-                    editMatchType = WordMatchType.Synonym;
+                    editMatchType = WordMatchType.PhraseSynonyms;
                 }
 
                 var currentAccount = CurrentAccount;

@@ -8,6 +8,7 @@ using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Columns;
 using SEM.Autobid.Common.TaskModel;
 using SEM.Common;
+using SEM.CrawlerComm;
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Windows.Forms;
 using SEM.Common;
+using SEM.CrawlerComm;
 using DevExpress.XtraTreeList.Nodes;
 using SEM.Autobid.Common;
 using SEM.AutoBid.Business;
@@ -121,7 +122,7 @@ namespace SEM.AutoBid.UI
         {
             // Cancelling the previous load stops a stale result for another account from being
             // bound after planSource has been cleared and refilled.
-            if (planThread != null && planThread.Status == CustomThreadStatus.Started)
+            if (planThread != null && planThread.Status == ThreadWorkerStates.Running)
             {
                 planThread.Cancel();
             }
@@ -222,7 +223,7 @@ namespace SEM.AutoBid.UI
                 return;
             }
 
-            if (syncThread != null && syncThread.Status == CustomThreadStatus.Started)
+            if (syncThread != null && syncThread.Status == ThreadWorkerStates.Running)
             {
                 syncThread.Cancel();
             }
@@ -327,7 +328,7 @@ namespace SEM.AutoBid.UI
 
             // Syncing is refused while any task for this account is in a status other than Stoped.
             // A null or empty task list always allows the sync.
-            if (tasks.Any(t => t.AccountId == SelectedAccount.ID && t.TaskStatus != TaskStatus.Stoped))
+            if (tasks.Any(t => t.AccountId == SelectedAccount.ID && t.TaskStatus != TaskStatus.Idle))
             {
                 XtraMessageBox.Show(this, "该账户物料正在参与竞价，请停止竞价后再同步物料。", "同步失败", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return false;
@@ -366,11 +367,11 @@ namespace SEM.AutoBid.UI
             // vetoed. Their completion callbacks skip cancelled runs, so they do not touch the
             // closed form.
             base.OnClosing(e);
-            if (planThread != null && planThread.Status == CustomThreadStatus.Started)
+            if (planThread != null && planThread.Status == ThreadWorkerStates.Running)
             {
                 planThread.Cancel();
             }
-            if (syncThread != null && syncThread.Status == CustomThreadStatus.Started)
+            if (syncThread != null && syncThread.Status == ThreadWorkerStates.Running)
             {
                 syncThread.Cancel();
             }

@@ -1,5 +1,6 @@
 using SEM.Common;
 using SEM.Autobid.Common;
+using KeywordModel = SEM.Autobid.Common.KeywordModel;
 
 namespace SEM.AutoBid.Business
 {

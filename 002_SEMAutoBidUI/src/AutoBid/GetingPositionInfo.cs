@@ -121,7 +121,7 @@ namespace SEM.AutoBid.UI.AutoBid
             // should be a materialized collection.
             if (words != null && words.Any()) lock (wordLocker)
                 {
-                    if (device == BidDevice.PC || device == BidDevice.Common)
+                    if (device == BidDevice.PC || device == BidDevice.PCAndMobile)
                     {
                         wordsSoursePc.AddRange(words);
                         if (isNewWord)
@@ -136,7 +136,7 @@ namespace SEM.AutoBid.UI.AutoBid
                             }
                         }
                     }
-                    if (device == BidDevice.Mobile || device == BidDevice.Common)
+                    if (device == BidDevice.Mobile || device == BidDevice.PCAndMobile)
                     {
                         wordsSourseMobile.AddRange(words);
                         if (isNewWord)
@@ -165,7 +165,7 @@ namespace SEM.AutoBid.UI.AutoBid
                 // count change together.
                 lock (leftWordCountLocker)
                 {
-                    word.BidData.Status = AutoBidKeywordStatus.Completed;
+                    word.BidData.Status = AutoBidKeywordStatus.Complete;
 
                     if (device == BidDevice.PC)
                     {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using SEM.Autobid.Common.TaskModel;
 using SEM.Common;
+using SEM.CrawlerComm;
 using System.Threading;
 
 namespace SEM.AutoBid.UI.AutoBid.Biding
@@ -21,7 +22,7 @@ namespace SEM.AutoBid.UI.AutoBid.Biding
         public static void RunAutoTask()
         {
             // Only one loop thread runs; a second call while it is running does nothing.
-            if (autoRunThread != null && autoRunThread.Status == CustomThreadStatus.Running) return;
+            if (autoRunThread != null && autoRunThread.Status == ThreadWorkerStates.Running) return;
 
             autoRunThread = CustomThread.Start("auto run task", () =>
             {
@@ -33,7 +34,7 @@ namespace SEM.AutoBid.UI.AutoBid.Biding
 
                     foreach (var task in tasks)
                     {
-                        if (task.TaskStatus == TaskStatus.Runing && task.IsAutoBidScheduleEnabled)
+                        if (task.TaskStatus == TaskStatus.Running && task.IsAutoBidScheduleEnabled)
                         {
                             //定时任务处理
                             if (task.TaskScheduleType == TaskScheduleType.固定时间)

@@ -5,6 +5,7 @@ using DevExpress.XtraEditors;
 using SEM.AutoBid.Business;
 using SEM.Autobid.Common.TaskModel;
 using SEM.Common;
+using SEM.CrawlerComm;
 
 namespace SEM.AutoBid.UI.AutoBid.Logging
 {
@@ -79,7 +80,7 @@ namespace SEM.AutoBid.UI.AutoBid.Logging
         protected override void OnClosing(CancelEventArgs e)
         {
             // Only a running load is cancelled; a finished thread is left as it is.
-            if (thread != null && thread.Status == CustomThreadStatus.Running)
+            if (thread != null && thread.Status == ThreadWorkerStates.Running)
             {
                 thread.Cancel();
                 thread = null;

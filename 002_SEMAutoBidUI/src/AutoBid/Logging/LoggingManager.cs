@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using System.IO;
 using SEM.Common;
+using SEM.CrawlerComm;
 using System.Windows.Forms;
 using SEM.Autobid.Common.TaskModel;
 using System.Threading;
@@ -64,7 +65,7 @@ namespace SEM.AutoBid.UI.AutoBid.Logging
         {
             // Only one refresh loop runs for all tasks; a second call while it runs only registers
             // the task.
-            if (refreshLogThread == null || refreshLogThread.Status != CustomThreadStatus.Running)
+            if (refreshLogThread == null || refreshLogThread.Status != ThreadWorkerStates.Running)
             {
                 refreshLogThread = CustomThread.Start("refresh log", () =>
                 {
