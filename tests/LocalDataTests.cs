@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using SEM.Ajax.Supplier;
 using SEM.Autobid.Common;
 using SEM.AutoBid.Business;
 using SEM.Common;
@@ -55,14 +56,14 @@ namespace SEM.AutoBid.Tests
         private static void SeedMaterial()
         {
             var sync = DataAccessFactory.GetISyncMaterialDal();
-            sync.SavePlan(1, new[] { new SEMPlanData { ID = 10, Name = "鲜花计划", MPriceFactor = 1.5f }, new SEMPlanData { ID = 20, Name = "蛋糕计划" } });
-            sync.SaveUnit(1, 10, new[] { new SEMUnitData { ID = 100, Name = "玫瑰", PlanID = 10 } });
-            sync.SaveUnit(1, 20, new[] { new SEMUnitData { ID = 200, Name = "生日", PlanID = 20 } });
+            sync.SavePlan(1, new[] { new PlanEntity { PlanId = 10, PlanName = "鲜花计划", MPriceFactor = 1.5f }, new PlanEntity { PlanId = 20, PlanName = "蛋糕计划" } });
+            sync.SaveUnit(1, 10, new[] { new UnitEntity { UnitId = 100, UnitName = "玫瑰", PlanId = 10 } });
+            sync.SaveUnit(1, 20, new[] { new UnitEntity { UnitId = 200, UnitName = "生日", PlanId = 20 } });
             sync.SaveKeywords(1, new[]
             {
-                new SEMWordData { ID = 1000, Name = "红玫瑰", PlanID = 10, ParentID = 100, Price = 1f },
-                new SEMWordData { ID = 1001, Name = "白玫瑰", PlanID = 10, ParentID = 100, Price = 2f },
-                new SEMWordData { ID = 2000, Name = "生日蛋糕", PlanID = 20, ParentID = 200, Price = 3f }
+                new KeywordEntity { KeywordId = 1000, Keyword = "红玫瑰", PlanId = 10, UnitId = 100, Price = 1f },
+                new KeywordEntity { KeywordId = 1001, Keyword = "白玫瑰", PlanId = 10, UnitId = 100, Price = 2f },
+                new KeywordEntity { KeywordId = 2000, Keyword = "生日蛋糕", PlanId = 20, UnitId = 200, Price = 3f }
             });
         }
 

@@ -1,9 +1,12 @@
 using System;
 using System.Windows.Forms;
+using SEM.AutoBid.Business;
+using SEM.Common;
+using SEM.CrawlerComm;
 
 namespace SEM.AutoBid.UI
 {
-    static class Program
+    public static class Program
     {
         /// <summary>
         /// 应用程序的主入口点
@@ -13,7 +16,31 @@ namespace SEM.AutoBid.UI
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+            UpgradeCrawlerConfig();
             Application.Run(new MainForm());
+        }
+
+        /// <summary>
+        /// 从配置服务器取新版本的爬虫配置，按字段名写入CrawlerConfig；取不到时沿用当前配置
+        /// </summary>
+        public static void UpgradeCrawlerConfig()
+        {
+            try
+            {
+                var configs = CrawlerConfigUpgrader.Instance.GetCrawlerConfig(int.Parse(CrawlerConfig.CrawlerConfigVersion));
+                if (configs == null)
+                    return;
+                foreach (var pair in configs)
+                {
+                    var field = typeof(CrawlerConfig).GetField(pair.Key);
+                    if (field != null)
+                        field.SetValue(null, Convert.ChangeType(pair.Value, field.FieldType));
+                }
+            }
+            catch (Exception ex)
+            {
+                LogHandlerService.DefaultLogger.WriteLog(ex);
+            }
         }
     }
 }

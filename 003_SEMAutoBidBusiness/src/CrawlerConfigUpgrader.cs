@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Linq;
 using System.Text;
 using Newtonsoft.Json.Linq;
@@ -16,6 +17,11 @@ namespace SEM.AutoBid.Business
     public class CrawlerConfigUpgrader
     {
         private const string RefererUrlFormat = "http://app.crawler-config.example/autobid/crawler/config";
+
+        /// <summary>
+        /// 配置地址：App.config 的 CrawlerConfigUrl 设置了就用它，否则用内置地址
+        /// </summary>
+        public static string ConfigUrl = ConfigurationManager.AppSettings["CrawlerConfigUrl"] ?? RefererUrlFormat;
 
         private static readonly CrawlerConfigUpgrader DefalutInstance = new CrawlerConfigUpgrader();
 
@@ -37,7 +43,7 @@ namespace SEM.AutoBid.Business
 
             try
             {
-                string webRes = HttpGet(RefererUrlFormat);
+                string webRes = HttpGet(ConfigUrl);
 
                 JObject jsonObj = JObject.Parse(webRes);
                 string status = jsonObj["status"].ToString();

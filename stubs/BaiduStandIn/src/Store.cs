@@ -59,6 +59,9 @@ namespace BaiduStandIn
         public int MatchType;
         public int PcQScore;
         public int MQScore;
+        public long Impressions;
+        public long Clicks;
+        public float Cost;
         /// <summary>The web (ajax) service refuses price changes of this keyword; the API takes them.</summary>
         public bool AjaxRefused;
     }
