@@ -64,13 +64,15 @@ namespace SEM.AutoBid.Tests
         }
 
         /// <summary>
-        /// Signs in an account without challenges and returns its cookie.
+        /// Signs in an account (answering the security question of the seed) and returns its cookie.
         /// </summary>
         public string SignIn(string userName)
         {
             var helper = new BaiduTuiguangLoginHelper();
             helper.GetCode();
             Assert.True(helper.BaiduLogin(userName, "Passw0rd", Secret(helper, "captcha")));
+            if (helper.LoginResult == WebLoginStatus.RequestPasswordProtection)
+                Assert.True(helper.CheckPasswordProtection(helper.QuestionList[0].Key, "北京"));
             return helper.GetCookie();
         }
 

@@ -52,6 +52,11 @@ namespace BaiduStandIn
                     break;
                 case "GET/Preview":
                 case "GET/Live":
+                    if (Busy)
+                    {
+                        ex.Json(new { status = 500, message = "您的访问过于频繁，请稍后再试" });
+                        return true;
+                    }
                     data = new { html = PreviewPage(args["keyword"].ToString(), (int)args["device"] == 2) };
                     break;
                 default:
@@ -118,21 +123,34 @@ namespace BaiduStandIn
         }
 
         /// <summary>
-        /// PC: three left ads, two top ads, then up to five on the right; mobile: three top ads and
-        /// up to three at the bottom (the right layout), in the markup the crawler settings parse.
+        /// Stand-in only: while set, preview requests are answered as visited too often.
+        /// </summary>
+        public static bool Busy;
+
+        /// <summary>
+        /// Where the ranked ads are shown: PC three left, two top, then up to five on the right;
+        /// mobile three top and up to three at the bottom (the right layout).
+        /// </summary>
+        public static List<KeyValuePair<string, Competitor>> Layout(string keyword, bool mobile)
+        {
+            var ads = RankedAds(keyword, mobile);
+            var sections = mobile ? new[] { "top", "right" } : new[] { "left", "top", "right" };
+            var sizes = mobile ? new[] { 3, 3 } : new[] { 3, 2, 5 };
+            var layout = new List<KeyValuePair<string, Competitor>>();
+            for (var s = 0; s < sections.Length; s++)
+                layout.AddRange(ads.Skip(layout.Count).Take(sizes[s]).Select(ad => new KeyValuePair<string, Competitor>(sections[s], ad)));
+            return layout;
+        }
+
+        /// <summary>
+        /// The result page in the markup the crawler settings parse.
         /// </summary>
         private static string PreviewPage(string keyword, bool mobile)
         {
-            var ads = RankedAds(keyword, mobile);
             var html = new StringBuilder("<html><head><title>" + keyword + "_百度搜索</title></head><body><div id=\"tool\">推广实况工具</div>");
-            var sections = mobile ? new[] { "top", "right" } : new[] { "left", "top", "right" };
-            var sizes = mobile ? new[] { 3, 3 } : new[] { 3, 2, 5 };
             var index = 0;
-            for (var s = 0; s < sections.Length; s++)
-            {
-                foreach (var ad in ads.Skip(index).Take(sizes[s]))
-                    html.Append(AdMarkup(sections[s], ad, ++index));
-            }
+            foreach (var ad in Layout(keyword, mobile))
+                html.Append(AdMarkup(ad.Key, ad.Value, ++index));
             return html.Append("</body></html>").ToString();
         }
 

@@ -57,7 +57,19 @@ namespace BaiduStandIn
                 case "RankService/getRank":
                     var mobile = (int)body["device"] == 2;
                     foreach (var keyword in body["keywords"].ToObject<string[]>())
-                        data.Add(new { keyword = keyword, ads = Fengchao.RankedAds(keyword, mobile).Select(a => new { domain = a.Domain, title = a.Title }) });
+                    {
+                        // Each keyword asked uses one unit of the account's rank quota; past it the answer is empty.
+                        if (account.RankQuota-- <= 0)
+                            break;
+                        var ranks = new Dictionary<string, int>();
+                        data.Add(new { keyword = keyword, ads = Fengchao.Layout(keyword, mobile).Select(a => new
+                        {
+                            position = a.Key,
+                            rank = ranks[a.Key] = (ranks.ContainsKey(a.Key) ? ranks[a.Key] : 0) + 1,
+                            domain = a.Value.Domain,
+                            title = a.Value.Title
+                        }).ToList() });
+                    }
                     break;
                 default:
                     ex.Json(new { header = new { status = 2, desc = "failure", failures = new[] { new { code = 404, message = "unknown method" } } }, body = new { } });

@@ -90,6 +90,11 @@ namespace BaiduStandIn
                     else
                         ex.Html("<html><head><title>百度账户安全中心</title></head><body>请输入短信验证码</body></html>");
                     return true;
+                case "standin/busy":
+                    // Stand-in only: tests turn the preview's "visited too often" answer on and off.
+                    Fengchao.Busy = ex.Query["on"] == "1";
+                    ex.Json(new { busy = Fengchao.Busy });
+                    return true;
                 case "standin/secrets":
                     // Stand-in only: what the user would read off the captcha image and the phone.
                     ex.Json(new { captcha = session == null ? null : session.Captcha, sms = session == null ? null : session.SmsCode });

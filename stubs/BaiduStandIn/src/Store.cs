@@ -24,6 +24,8 @@ namespace BaiduStandIn
         public string Answer;
         public string Phone;
         public string AdTitle;
+        /// <summary>How many keyword ranks the rank API still answers for this account.</summary>
+        public int RankQuota;
     }
 
     public class Plan

@@ -1,4 +1,3 @@
-using SEM.AutoBid.Engine;
 using SEM.Autobid.Common;
 using SEM.Autobid.Common.KeywordModel;
 using SEM.Autobid.Common.TaskModel;
@@ -98,7 +97,7 @@ namespace SEM.AutoBid.UI.AutoBid.Getting
         {
             var request = new BaiduCrawlerRequest();
             request.AreaCode = CommonCenter.GetSEMRegionById(info.Task.RegionParentApiId, info.Task.RegionChildAjaxId).AjaxId;
-            request.DeviceType = device == BidDevice.Mobile ? CrawlerComm.DeviceType.Mobile : DeviceType.PC;
+            request.DeviceType = device == BidDevice.Mobile ? CrawlerComm.DeviceType.Mobile : DeviceType.Pc;
             // The crawler searches the replacement text when one is set and otherwise the
             // keyword's own name.
             request.Keyword = string.IsNullOrEmpty(word.ReplaceKeyword) ? word.Name : word.ReplaceKeyword;
@@ -110,7 +109,7 @@ namespace SEM.AutoBid.UI.AutoBid.Getting
                 (info.Account.UserSettingDomain ?? new string[0]).ToList() :
                 ((info.Account.AccountDomains ?? new string[0]).Union(info.Account.UserSettingDomain ?? new string[0])).ToList();
             request.SearchEngineType = CrawlerComm.SearchEngineType.Baidu;
-            request.MacthType = info.Account.IsSpecifiedDomains ? Matchtype.ExactMatch : Matchtype.RoughMatch;
+            request.MacthType = info.Account.IsSpecifiedDomains ? Matchtype.ExactMatch : Matchtype.LikeMatch;
             request.Islive = word.IsHealthWord;
             request.TaskId = info.Task.Id;
             request.AccountId = info.Account.ID;
@@ -289,7 +288,7 @@ namespace SEM.AutoBid.UI.AutoBid.Getting
                         // the full ad list. The match mode follows IsSpecifiedDomains, the same
                         // way as in the crawler path.
                         var positionItem = ApiAdExtracter.GetMatchedItem(rankAd.AllAdItems, domains, info.Account.IsSpecifiedDomains ?
-                            SEM.CrawlerComm.Matchtype.ExactMatch : SEM.CrawlerComm.Matchtype.RoughMatch);
+                            SEM.CrawlerComm.Matchtype.ExactMatch : SEM.CrawlerComm.Matchtype.LikeMatch);
                         if (positionItem != null && positionItem.Value != null)
                         {
                             word.BidData.PositionType = (int)positionItem.Value.PostionType;
