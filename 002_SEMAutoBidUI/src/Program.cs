@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using SEM.Autobid.Common.Cookie;
 using SEM.AutoBid.Business;
 using SEM.Common;
 using SEM.CrawlerComm;
@@ -17,7 +18,10 @@ namespace SEM.AutoBid.UI
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             UpgradeCrawlerConfig();
-            Application.Run(new MainForm());
+            var mainForm = new MainForm();
+            // 账户需要重新登录时弹出登录窗口，没有指定 owner 时以主窗口为 owner
+            CookieManager.LoginHandler = (cookieInfo, owner) => BaiduLoginForm.ShowLogin(cookieInfo, owner ?? mainForm);
+            Application.Run(mainForm);
         }
 
         /// <summary>

@@ -254,7 +254,7 @@ namespace DevExpress.XtraTreeList
 
         public string ParentFieldName { get; set; } = "ParentID";
 
-        public string ImageIndexFieldName { get; set; } = string.Empty;
+        public string ImageIndexFieldName { get; set; } = "ImageIndex";
 
         public ImageList SelectImageList { get; set; }
 

@@ -1,3 +1,4 @@
+using SEM.AutoBid.Engine;
 using SEM.Autobid.Common;
 using SEM.Autobid.Common.KeywordModel;
 using SEM.Autobid.Common.TaskModel;

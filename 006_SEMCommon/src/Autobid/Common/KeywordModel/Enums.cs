@@ -61,6 +61,8 @@ namespace SEM.Autobid.Common.KeywordModel
         RealTimeOriginalRankNotMatch,
         RealTimeRankNotFound,
         ApiQuotaExceeded,
-        KeywordNotFound
+        KeywordNotFound,
+        /// <summary>最高限价达不到目标排名</summary>
+        OverMaxBid
     }
 }

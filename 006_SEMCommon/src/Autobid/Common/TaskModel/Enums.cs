@@ -41,7 +41,10 @@ namespace SEM.Autobid.Common.TaskModel
     /// </summary>
     public enum StrategyOverlimitedPrice
     {
-        ContinueUse
+        /// <summary>保持最高限价</summary>
+        ContinueUse,
+        /// <summary>恢复竞价前的出价</summary>
+        RestoreOriginal
     }
 
     /// <summary>
@@ -49,7 +52,10 @@ namespace SEM.Autobid.Common.TaskModel
     /// </summary>
     public enum StrategyReachedPosition
     {
-        Adjust
+        /// <summary>保持排名的前提下逐步降价</summary>
+        Adjust,
+        /// <summary>保持当前出价</summary>
+        Keep
     }
 
     /// <summary>
