@@ -1,4 +1,7 @@
 using System.Collections.Generic;
+using System.Linq;
+using SEM.Autobid.Common;
+using SEM.Autobid.Common.TaskModel;
 using SEM.CrawlerComm;
 
 namespace SEM.CrawlerEngine.Entity
@@ -34,6 +37,29 @@ namespace SEM.CrawlerEngine.Entity
         public int TaskId { get; set; }
 
         public long AccountId { get; set; }
+
+        /// <summary>
+        /// 账户在推广实况中查一个词的抓取请求（查排名、竞价、实时排名和定位关键词共用）
+        /// </summary>
+        public static BaiduCrawlerRequest Create(SEMAccountData account, int areaCode, string keyword, bool isLive, BidDevice device)
+        {
+            var request = new BaiduCrawlerRequest();
+            request.AreaCode = areaCode;
+            request.DeviceType = device == BidDevice.Mobile ? DeviceType.Mobile : DeviceType.Pc;
+            request.Keyword = keyword;
+            // With specified domains, only the user's domains are matched, and exactly. Otherwise
+            // the account and user domains are merged without duplicates and matched roughly. The
+            // ranking path builds the same list, so both paths agree on what counts as the
+            // account's own ad.
+            request.DomainList = account.IsSpecifiedDomains ?
+                (account.UserSettingDomain ?? new string[0]).ToList() :
+                ((account.AccountDomains ?? new string[0]).Union(account.UserSettingDomain ?? new string[0])).ToList();
+            request.SearchEngineType = SearchEngineType.Baidu;
+            request.MacthType = account.IsSpecifiedDomains ? Matchtype.ExactMatch : Matchtype.LikeMatch;
+            request.Islive = isLive;
+            request.AccountId = account.ID;
+            return request;
+        }
     }
 
     /// <summary>

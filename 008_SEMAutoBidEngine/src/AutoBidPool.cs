@@ -252,19 +252,9 @@ namespace SEM.AutoBid.Engine
             /// </summary>
             private bool ReadPosition(bool isOriginal)
             {
-                var request = new BaiduCrawlerRequest
-                {
-                    AreaCode = CommonCenter.GetSEMRegionById(task.RegionParentApiId, task.RegionChildAjaxId).AjaxId,
-                    DeviceType = mobile ? DeviceType.Mobile : DeviceType.Pc,
-                    Keyword = string.IsNullOrEmpty(word.ReplaceKeyword) ? word.Name : word.ReplaceKeyword,
-                    DomainList = account.IsSpecifiedDomains ? (account.UserSettingDomain ?? new string[0]).ToList()
-                        : (account.AccountDomains ?? new string[0]).Union(account.UserSettingDomain ?? new string[0]).ToList(),
-                    SearchEngineType = SearchEngineType.Baidu,
-                    MacthType = account.IsSpecifiedDomains ? Matchtype.ExactMatch : Matchtype.LikeMatch,
-                    Islive = word.IsHealthWord,
-                    TaskId = task.Id,
-                    AccountId = account.ID
-                };
+                var request = BaiduCrawlerRequest.Create(account, CommonCenter.GetSEMRegionById(task.RegionParentApiId, task.RegionChildAjaxId).AjaxId,
+                    string.IsNullOrEmpty(word.ReplaceKeyword) ? word.Name : word.ReplaceKeyword, word.IsHealthWord, task.BidDevice);
+                request.TaskId = task.Id;
                 CrawlerItem item = null;
                 using (var done = new ManualResetEvent(false))
                 {

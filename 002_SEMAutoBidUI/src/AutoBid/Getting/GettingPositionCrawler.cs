@@ -96,24 +96,11 @@ namespace SEM.AutoBid.UI.AutoBid.Getting
         }
         public void AsyncGetPositionByCookieCrawler(GetingPositionInfo info, AutoBidKeyword word, BidDevice device)
         {
-            var request = new BaiduCrawlerRequest();
-            request.AreaCode = CommonCenter.GetSEMRegionById(info.Task.RegionParentApiId, info.Task.RegionChildAjaxId).AjaxId;
-            request.DeviceType = device == BidDevice.Mobile ? CrawlerComm.DeviceType.Mobile : DeviceType.Pc;
             // The crawler searches the replacement text when one is set and otherwise the
             // keyword's own name.
-            request.Keyword = string.IsNullOrEmpty(word.ReplaceKeyword) ? word.Name : word.ReplaceKeyword;
-            // With specified domains, only the user's domains are matched, and exactly. Otherwise
-            // the account and user domains are merged without duplicates and matched roughly. The
-            // ranking path builds the same list, so both paths agree on what counts as the
-            // account's own ad.
-            request.DomainList = info.Account.IsSpecifiedDomains ?
-                (info.Account.UserSettingDomain ?? new string[0]).ToList() :
-                ((info.Account.AccountDomains ?? new string[0]).Union(info.Account.UserSettingDomain ?? new string[0])).ToList();
-            request.SearchEngineType = CrawlerComm.SearchEngineType.Baidu;
-            request.MacthType = info.Account.IsSpecifiedDomains ? Matchtype.ExactMatch : Matchtype.LikeMatch;
-            request.Islive = word.IsHealthWord;
+            var request = BaiduCrawlerRequest.Create(info.Account, CommonCenter.GetSEMRegionById(info.Task.RegionParentApiId, info.Task.RegionChildAjaxId).AjaxId,
+                string.IsNullOrEmpty(word.ReplaceKeyword) ? word.Name : word.ReplaceKeyword, word.IsHealthWord, device);
             request.TaskId = info.Task.Id;
-            request.AccountId = info.Account.ID;
             // The callback runs when the crawl finishes, so results land on the word later than
             // this method returns.
             CrawlerService.GetInstance().CrawlAsync((object state) =>

@@ -170,7 +170,7 @@ namespace SEM.Autobid.Common.KeywordModel
         /// <summary>
         /// 排名的显示：左1、上2、右3，没有排名时显示原因
         /// </summary>
-        private static string PositionText(int position, int positionType)
+        public static string PositionText(int position, int positionType)
         {
             switch (position)
             {
