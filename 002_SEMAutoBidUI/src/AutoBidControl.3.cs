@@ -12,7 +12,6 @@ using SEM.CrawlerComm;
 using SEM.Autobid.Common;
 using SEM.AutoBid.Business;
 using SEM.Autobid.Common.KeywordModel;
-using SEM.Common.Win;
 using SEM.AutoBid.UI.AutoBid.Biding;
 using DevExpress.Data;
 using System.Windows.Forms;
@@ -21,23 +20,12 @@ using DevExpress.XtraTreeList.Nodes;
 using SEM.Autobid.Common.TaskModel;
 using SEM.AutoBid.UI.AutoBid;
 using DevExpress.XtraBars;
-using SEM.AutoBid.UI.AutoBid.SchedulerOperate;
-using SEM.Autobid.Common.RankModel;
-using SEM.AutoBid.UI.Helper;
 using SEM.API.Service;
-using SEM.AutoBid.UI.Submit;
 using SEM.AutoBid.UI.Properties;
-using SEM.Autobid.Common.Entity;
-using SEM.Autobid.Common.ExceptionModel;
-using SEM.Autobid.Common.KeywordRank;
 using SEM.Autobid.Common.SEMModelExtension;
-using SEM.Common.Services;
-using SEM.AutoBid.UI.Extention;
 using SEM.AutoBid.UI.AutoBid.Nodes;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using SEM.AutoBid.Permission.UI;
-using SEMTools.LicenseAssign.LicensePermission;
 namespace SEM.AutoBid.UI
 {
     public partial class AutoBidControl : XtraUserControl
@@ -82,6 +70,14 @@ namespace SEM.AutoBid.UI
                 }
             }
             return tasks;
+        }
+
+        /// <summary>
+        /// 所有账户下的竞价任务节点
+        /// </summary>
+        public List<AutoBidTask> GetTasksFromTaskTree()
+        {
+            return GetTasksFromTaskTree(null);
         }
 
         #endregion Callees

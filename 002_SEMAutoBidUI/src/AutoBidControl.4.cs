@@ -10,7 +10,7 @@ namespace SEM.AutoBid.UI
 	using DevExpress.XtraEditors;
 	using DevExpress.XtraTreeList.Nodes;
 	using SEM.AutoBid.UI.AutoBid;
-	using SEM.AutoBid.UI.UserControls;
+	using SEM.AutoBid.UI.AutoBid.Nodes;
 	using SEM.Autobid.Common;
 	using SEM.Autobid.Common.Common;
 	using SEM.Autobid.Common.KeywordModel;
@@ -678,7 +678,9 @@ namespace SEM.AutoBid.UI
                 this.dropDownButtonGetPosition.Enabled = false;
             }
 
-            this.simpleButtonSyncWords.Enabled = this.dropDownButtonGetPosition.Enabled;
+            // The same condition, not the other button's Enabled: under Mono every control of the
+            // window reads as disabled while a dialog (e.g. the adding-words dialog) is open.
+            this.simpleButtonSyncWords.Enabled = currentTask != null && currentTask.TaskStatus == TaskStatus.Idle && wordSource.Any();
         }
 
         #endregion

@@ -10,32 +10,14 @@ using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using SEM.CrawlerEngine.Entity;
 using SEM.CrawlerEngine.Service;
 using SEM.Autobid.Common.KeywordModel;
-using SEM.AutoBidTool.Service;
-using SEM.AutoBid.UI.UserControls;
 using SEM.Common;
-using SEMTools.Permission;
-using SEM.Autobid.Common.Entity;
 using SEM.Autobid.Common.Common;
 using DevExpress.XtraGrid.Views.Base;
-using SemNetFramework.ControlsEx.Helpers;
-using SEM.AutoBid.Common.Entity;
-using SEM.Autobid.Common.Enum;
-using SEM.AutoBid.UI.Helpers;
-using DevExpress.Utils.Menu;
 using DevExpress.XtraBars;
 using System.Security.Cryptography;
 using System.IO;
 using SEM.Autobid.Common.TaskModel;
-using SemNetFramework.Service.Helpers;
-using SEM.AutoBid.UI.Helpers.WordsHandle;
-using SEM.Autobid.Common.TaskModel.AccountData;
-using SEM.Autobid.Common.WebServiceRMS;
-using SEM.Common.Common;
-using SEM.Autobid.Common.Helpers;
-using SEM.CrawlerComm.Common;
 using SEM.CrawlerComm;
-using SEM.Autobid.Common.KeywordModel.DataValidation;
-using SEM.Autobid.Common.ServiceWrappers;
 
 namespace SEM.AutoBid.UI
 {

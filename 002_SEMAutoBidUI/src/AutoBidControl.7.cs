@@ -4,7 +4,6 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Filter;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using System;
 using System.Collections;
@@ -17,11 +16,9 @@ using SEM.Common;
 using SEM.Autobid.Common;
 using SEM.Autobid.Common.TaskModel;
 using SEM.Autobid.Common.Cookie;
-using SEM.Common.UI;
 using SEM.Excel;
 using SEM.AutoBid.Business;
 using SEM.API.Service;
-using SEM.API.Service.Baidu.Tg;
 
 
 namespace SEM.AutoBid.UI

@@ -18,11 +18,9 @@ using DevExpress.Utils;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using DevExpress.XtraBars;
 using SEM.Autobid.Common.Cookie;
-using SEM.Autobid.Common.Service.API.ZZApi;
 using SEM.AutoBid.Business;
 using SEM.AutoBid.UI.AutoBid.Editing;
 using SEM.API.Service;
-using SEM.API.Service.Common;
 using SEM.AutoBid.UI.AutoBid.Logging;
 
 namespace SEM.AutoBid.UI
@@ -95,6 +93,22 @@ namespace SEM.AutoBid.UI
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// 用账户的cookie上传关键词出价，上传失败的关键词Id放入failedIds；没有有效cookie时返回false。
+        /// 关键词只有一个出价（计算机出价，移动出价按计划的比例换算），termType 不影响上传。
+        /// </summary>
+        private bool UpdateKeywordPrice(ETermType termType, Dictionary<long, float> prices, List<long> failedIds, SEMAccountData account)
+        {
+            if (!CookieManager.EnsureCookie(account, this))
+            {
+                return false;
+            }
+            List<long> errorIds;
+            TaskBll.Instance.UploadPrice(account, CookieManager.GetCookie(account.ID).Cookie, prices, out errorIds);
+            failedIds.AddRange(errorIds);
+            return true;
         }
 
         private void barButtonGridSetReplaceWord_ItemClick(object sender, ItemClickEventArgs e)

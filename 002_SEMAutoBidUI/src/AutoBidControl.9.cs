@@ -7,7 +7,7 @@ using SEM.AutoBid.Business;
 using SEM.AutoBid.Engine;
 using SEM.AutoBid.UI.AutoBid;
 using SEM.AutoBid.UI.AutoBid.Logging;
-using SEM.AutoBid.UI.CommonControl;
+using SEM.AutoBid.UI.AutoBid.Nodes;
 using SEM.AutoBid.UI.Properties;
 using SEM.Common;
 using System;

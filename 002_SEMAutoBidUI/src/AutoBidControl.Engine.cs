@@ -6,18 +6,15 @@ using SEM.Autobid.Common.Common;
 using SEM.Autobid.Common.TaskModel;
 using SEM.AutoBid.Engine;
 using SEM.Common;
-using SEM.Autobid.Common.Api;
 using SEM.AutoBid.UI.AutoBid.Logging;
 using SEM.Autobid.Common;
 using SEM.Autobid.Common.KeywordModel;
 using DevExpress.XtraEditors;
 using SEM.Autobid.Common.Cookie;
-using SEM.Autobid.Common.Service.API.ZZApi;
 using SEM.AutoBid.UI.AutoBid.Editing;
 using System.Net;
 using SEM.AutoBid.Business;
 using SEM.API.Service;
-using SEM.API.Service.Common;
 namespace SEM.AutoBid.UI
 {
     public partial class AutoBidControl : XtraUserControl
@@ -140,9 +137,9 @@ namespace SEM.AutoBid.UI
             var dbWords = AutoBidWordCacheManager.GetTaskWords(task.Id);
             dbWords.ForEach(w =>
             {
-                if (w.BidData.Status != AutoBidKeywordStatus.获取排名)
+                if (w.BidData.Status != AutoBidKeywordStatus.WaitingGetPosition)
                 {
-                    w.BidData.Status = AutoBidKeywordStatus.待竞价;
+                    w.BidData.Status = AutoBidKeywordStatus.Waiting;
                 }
             });
             task.StartAutoBid(unbannedWords);

@@ -165,7 +165,16 @@ namespace SEM.AutoBid.UI
             // nothing.
             if (System.IO.Directory.Exists(logFolder))
             {
-                System.Diagnostics.Process.Start(logFolder);
+                // Mono cannot shell-open a folder (Process.Start throws and the program ends), so
+                // under Linux the folder is handed to xdg-open.
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                {
+                    System.Diagnostics.Process.Start("xdg-open", "\"" + logFolder + "\"");
+                }
+                else
+                {
+                    System.Diagnostics.Process.Start(logFolder);
+                }
             }
         }
 

@@ -9,17 +9,14 @@ using SEM.Autobid.Common.KeywordModel;
 using SEM.Autobid.Common.TaskModel;
 using SEM.Autobid.Common.Cookie;
 using SEM.Common;
-using SEM.BaiduPosition.SKLiveRank;
 using DevExpress.XtraEditors;
 using System.Windows.Forms;
 using DevExpress.XtraGrid;
 using DevExpress.XtraBars;
 using DevExpress.XtraGrid.Columns;
-using SEM.Common.Aop;
 using SEM.Autobid.Common.Common;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
-using DevExpress.XtraGrid.Export;
 
 
 namespace SEM.AutoBid.UI
@@ -389,7 +386,7 @@ namespace SEM.AutoBid.UI
                         return;
                     }
                     var cookie = CookieManager.GetCookie(CurrentAccount.ID);
-                    TaskBll.Instance.UploadPrice(currentAccount, dicNewPrice, out failedIds);
+                    TaskBll.Instance.UploadPrice(currentAccount, cookie.Cookie, dicNewPrice, out failedIds);
                 });
 
                 if (!flag)

@@ -7,6 +7,7 @@ using DevExpress.XtraTab;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Columns;
 using SEM.Autobid.Common.TaskModel;
+using SEM.AutoBid.UI.AutoBid.Nodes;
 using SEM.Common;
 using SEM.CrawlerComm;
 using System;
@@ -210,6 +211,15 @@ namespace SEM.AutoBid.UI
         /// Kept as a field so the identical delegate instance can be detached later.
         /// </summary>
         private Action<int> taskStartChangedHandler;
+
+        /// <summary>
+        /// Backing fields of the events: ek TaskTreeSelectedChanged, el the task status change raised
+        /// by OnTaskStatusChanged, em TaskProgressChanged, en waitingGetRank.
+        /// </summary>
+        private Action<CustomTaskNode> ek;
+        private Action<AutoBidTask> el;
+        private Action<AutoBidTask, int, int> em;
+        private Action<int> en;
 
         /// <summary>
         /// Designer-created components are freed here, not by the base class, so they are released

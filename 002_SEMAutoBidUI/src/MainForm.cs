@@ -1,41 +1,46 @@
 using System;
-using System.Collections.Generic;
 using System.Drawing;
-using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using SEM.Autobid.Common;
 using SEM.Autobid.Common.Cookie;
+using SEM.Autobid.Common.TaskModel;
 using SEM.AutoBid.Business;
+using SEM.AutoBid.UI.AutoBid.Biding;
+using SEM.AutoBid.UI.AutoBid.Nodes;
 using SEM.Common;
 
 namespace SEM.AutoBid.UI
 {
     /// <summary>
-    /// 主窗口
+    /// 主窗口：工具栏和竞价页（AutoBidControl）
     /// </summary>
     public class MainForm : Form
     {
-        /// <summary>
-        /// 最近一次同步数据窗口同步完成的账户Id，交给 AutoBidControl.RefreshAfterSyncing 刷新（账户树接入后）
-        /// </summary>
-        private List<long> syncedIds = new List<long>();
+        private readonly AutoBidControl autoBidControl = new AutoBidControl { Dock = DockStyle.Fill };
 
         public MainForm()
         {
             Text = "SEM 自动竞价";
             ClientSize = new Size(1200, 760);
             StartPosition = FormStartPosition.CenterScreen;
+            CommonCenter.AppMainForm = this;
             var toolStrip = new ToolStrip();
             toolStrip.Items.Add("添加账户", null, delegate { AddAccount(); });
             toolStrip.Items.Add("同步数据", null, delegate { ShowSyncData(); });
+            toolStrip.Items.Add("设置", null, delegate { ShowSetting(); });
+            Controls.Add(autoBidControl);
             Controls.Add(toolStrip);
-        }
-
-        // 还没有账户树，当前账户取第一个已保存的账户
-        private SEMAccountData CurrentAccount
-        {
-            get { return AccountCacheManager.ValidAccounts.FirstOrDefault(); }
+            // 选中任务时换成该任务设备的列表布局（布局在关闭时按设备保存）
+            autoBidControl.TaskTreeSelectedChanged += node =>
+            {
+                if (node.Task != null)
+                    autoBidControl.LoadLayoutForBidDeviceChanged(node.Task.BidDevice);
+            };
+            Shown += delegate { autoBidControl.LoadAutoBidPage(); };
+            FormClosing += (s, e) => e.Cancel = !autoBidControl.OnAppClosing();
+            AutoRunTaskManager.RunTaskBySchedule += RunTaskBySchedule;
+            AutoRunTaskManager.RunAutoTask();
         }
 
         private void AddAccount()
@@ -43,10 +48,19 @@ namespace SEM.AutoBid.UI
             var cookieInfo = new BaiduAccountCookie { Account = new SEMAccountData() };
             if (!CookieManager.ManualLogin(cookieInfo, this))
                 return;
+            bool isNew = AccountCacheManager.GetAccount(cookieInfo.Account.ID) == null;
             string error = null;
             AsyncRunner.Run(this, "add account", "正在读取账户信息...", () => error = SaveNewAccount(cookieInfo.Account), false);
             if (error != null)
+            {
                 XtraMessageBox.Show(this, error, "添加账户失败", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
+            // 第一个账户时加载整个竞价页，之后新账户加入任务树
+            if (!autoBidControl.IsAutoBidPageLoaded)
+                autoBidControl.LoadAutoBidPage();
+            else if (isNew)
+                autoBidControl.AddAccount(new CustomTaskNode(0L, cookieInfo.Account, 0));
         }
 
         /// <summary>
@@ -68,20 +82,53 @@ namespace SEM.AutoBid.UI
             return null;
         }
 
+        private bool CheckPageLoaded(string caption)
+        {
+            if (!autoBidControl.IsAutoBidPageLoaded)
+                XtraMessageBox.Show(this, "请先添加账户。", caption, MessageBoxButtons.OK, MessageBoxIcon.Information);
+            return autoBidControl.IsAutoBidPageLoaded;
+        }
+
         private void ShowSyncData()
         {
-            var accounts = AccountCacheManager.ValidAccounts;
-            if (!accounts.Any())
-            {
-                XtraMessageBox.Show(this, "请先添加账户。", "同步数据", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            if (!CheckPageLoaded("同步数据"))
                 return;
-            }
-            var tasks = accounts.SelectMany(a => TaskBll.Instance.GetAllTasks(a.ID)).ToList();
-            using (var form = new SyncDataForm(CurrentAccount, tasks))
+            using (var form = new SyncDataForm(autoBidControl.CurrentAccount, autoBidControl.GetTasksFromTaskTree()))
             {
                 form.ShowDialog(this);
-                syncedIds = form.SyncedIds;
+                autoBidControl.RefreshAfterSyncing(form.SyncedIds);
             }
+        }
+
+        private void ShowSetting()
+        {
+            if (!CheckPageLoaded("设置"))
+                return;
+            var task = autoBidControl.CurrentTask;
+            using (var form = new SettingForm(autoBidControl.CurrentAccount, task))
+            {
+                // 禁止词改变后重新标出禁止词：列表中隐藏，竞价时不参与
+                if (form.ShowDialog(this) == DialogResult.OK)
+                    autoBidControl.RefreshBannedWords(task, true);
+            }
+        }
+
+        /// <summary>
+        /// AutoRunTaskManager 只为 Running 且开启了计划的任务触发（计划任务在两次运行之间就处于 Running），
+        /// 而 RunAutoBid 的检查（CheckTaskBeforeRunning）拒绝 Running 的任务：所以先把任务置为 Idle 再运行，
+        /// 没有运行起来时还原为 Running，计划继续。正在竞价的任务（本次竞价结果还没有结束时间）不再运行。
+        /// 在界面线程上执行，等它返回（间隔计划在它返回后才记下次数）。
+        /// </summary>
+        private void RunTaskBySchedule(AutoBidTask task)
+        {
+            CommonCenter.RunInvokeAction(() =>
+            {
+                if (task.Summary != null && task.Summary.EndTime == DateTime.MinValue)
+                    return;
+                task.TaskStatus = TaskStatus.Idle;
+                if (!autoBidControl.RunAutoBidBySchedule(AccountCacheManager.GetAccount(task.AccountId), task))
+                    task.TaskStatus = TaskStatus.Running;
+            }, this, true);
         }
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.DXErrorProvider;
 using SEM.Autobid.Common;
 using SEM.Autobid.Common.TaskModel;
 using SEM.AutoBid.Business;

@@ -182,21 +182,26 @@ namespace DevExpress.XtraBars
             menu.Show(point);
         }
 
+        /// <summary>
+        /// Mono closes the menu before it raises ItemClicked and raises no click for a cancelled
+        /// close, so after a click on such an item the menu is shown again where it was.
+        /// </summary>
         internal static void KeepOpenForCheckItems(ToolStripDropDown dropDown)
         {
             bool keepOpen = false;
-            dropDown.ItemClicked += (s, e) =>
-            {
-                var item = e.ClickedItem.Tag as BarCheckItem;
-                keepOpen = item != null && !item.CloseSubMenuOnClick;
-            };
             dropDown.Closing += (s, e) =>
             {
-                if (keepOpen && e.CloseReason == ToolStripDropDownCloseReason.ItemClicked)
+                var clicked = dropDown.GetItemAt(dropDown.PointToClient(Control.MousePosition));
+                var item = clicked == null ? null : clicked.Tag as BarCheckItem;
+                keepOpen = item != null && !item.CloseSubMenuOnClick && e.CloseReason == ToolStripDropDownCloseReason.ItemClicked;
+            };
+            dropDown.Closed += (s, e) =>
+            {
+                if (keepOpen)
                 {
-                    e.Cancel = true;
+                    var location = dropDown.Location;
+                    dropDown.BeginInvoke(new Action(() => dropDown.Show(location)));
                 }
-                keepOpen = false;
             };
         }
 

@@ -28,7 +28,7 @@ namespace SEM.Autobid.Common
         }
     }
 
-    public static class CommonCenter
+    public static partial class CommonCenter
     {
         /// <summary>
         /// 地域表，随程序发布在 SEMRegion.json（顶级地域及其下级地域）

@@ -117,15 +117,16 @@ namespace SEM.Autobid.Common.KeywordModel
 
         public string NextAd { get { return PcCompetitorDomain != null && PcCompetitorDomain.Length > 1 ? PcCompetitorDomain[1] : string.Empty; } }
 
-        public string PCAdDistributionText
+        public string PCAdDistributionText { get { return AdDistributionText(PcAdDistribution); } }
+
+        public string MobileAdDistributionText { get { return AdDistributionText(MobiAdDistribution); } }
+
+        private static string AdDistributionText(int[] distribution)
         {
-            get
-            {
-                if (PcAdDistribution == null || PcAdDistribution.Length < 2) return "-";
-                return PcAdDistribution.Length == 3
-                    ? string.Format("左{0} 上{1} 右{2}", PcAdDistribution[0], PcAdDistribution[1], PcAdDistribution[2])
-                    : string.Format("上{0} 右{1}", PcAdDistribution[0], PcAdDistribution[1]);
-            }
+            if (distribution == null || distribution.Length < 2) return "-";
+            return distribution.Length == 3
+                ? string.Format("左{0} 上{1} 右{2}", distribution[0], distribution[1], distribution[2])
+                : string.Format("上{0} 右{1}", distribution[0], distribution[1]);
         }
 
         public string PcQScoreText { get { return Keyword.PcQScore > 0 ? Keyword.PcQScore.ToString() : "-"; } }
