@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
@@ -6,6 +7,7 @@ using SEM.Autobid.Common;
 using SEM.Autobid.Common.Cookie;
 using SEM.Autobid.Common.TaskModel;
 using SEM.AutoBid.Business;
+using SEM.AutoBid.Engine;
 using SEM.AutoBid.UI.AutoBid.Biding;
 using SEM.AutoBid.UI.AutoBid.Nodes;
 using SEM.Common;
@@ -18,6 +20,11 @@ namespace SEM.AutoBid.UI
     public class MainForm : Form
     {
         private readonly AutoBidControl autoBidControl = new AutoBidControl { Dock = DockStyle.Fill };
+
+        /// <summary>
+        /// 按计划运行中的任务：竞价结束后回到 Running，等计划的下一次运行
+        /// </summary>
+        private readonly List<int> scheduledTaskIds = new List<int>();
 
         public MainForm()
         {
@@ -40,6 +47,13 @@ namespace SEM.AutoBid.UI
             Shown += delegate { autoBidControl.LoadAutoBidPage(); };
             FormClosing += (s, e) => e.Cancel = !autoBidControl.OnAppClosing();
             AutoRunTaskManager.RunTaskBySchedule += RunTaskBySchedule;
+            // 竞价页的处理（EndAutoBid 置为 Idle 并保存）先订阅，所以这里在它之后执行
+            AutoBidPool.PlanCompleted += task =>
+            {
+                if (scheduledTaskIds.Remove(task.Id))
+                    task.TaskStatus = TaskStatus.Running;
+            };
+            AutoBidPool.PlanCaneled += task => scheduledTaskIds.Remove(task.Id);
             AutoRunTaskManager.RunAutoTask();
         }
 
@@ -126,7 +140,9 @@ namespace SEM.AutoBid.UI
                 if (task.Summary != null && task.Summary.EndTime == DateTime.MinValue)
                     return;
                 task.TaskStatus = TaskStatus.Idle;
-                if (!autoBidControl.RunAutoBidBySchedule(AccountCacheManager.GetAccount(task.AccountId), task))
+                if (autoBidControl.RunAutoBidBySchedule(AccountCacheManager.GetAccount(task.AccountId), task))
+                    scheduledTaskIds.Add(task.Id);
+                else
                     task.TaskStatus = TaskStatus.Running;
             }, this, true);
         }
