@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using SEM.Autobid.Common;
@@ -199,7 +198,7 @@ namespace SEM.AutoBid.UI
                 {
                     account.Name = form.textBoxName.Text.Trim();
                     // 新账户的Id是百度的用户Id
-                    account.ID = long.Parse(new Regex(CrawlerConfig.PromotionLiveRegexUserIdPattern).Match(form.Cookie).Groups["value"].Value);
+                    account.ID = long.Parse(Helper.CookieValue(form.Cookie, CrawlerConfig.PromotionLiveRegexUserIdPattern));
                 }
                 else if (changed)
                 {

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Text;
 using System.Text.RegularExpressions;
 
 namespace SEM.CrawlerComm
@@ -35,6 +38,29 @@ namespace SEM.CrawlerComm
                     cookies[key] = value;
             }
             return cookies;
+        }
+
+        /// <summary>
+        /// cookie中按表达式（如PromotionLiveRegexUserIdPattern）取出的value，没有时为空串
+        /// </summary>
+        public static string CookieValue(string cookie, string pattern)
+        {
+            return new Regex(pattern).Match(cookie ?? string.Empty).Groups["value"].Value;
+        }
+
+        /// <summary>
+        /// 以UTF-8 POST正文，返回UTF-8读出的响应内容
+        /// </summary>
+        public static string PostText(HttpWebRequest request, string contentType, string body)
+        {
+            request.Method = "POST";
+            request.ContentType = contentType;
+            var data = Encoding.UTF8.GetBytes(body);
+            using (var stream = request.GetRequestStream())
+                stream.Write(data, 0, data.Length);
+            using (var response = request.GetResponse())
+            using (var reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
+                return reader.ReadToEnd();
         }
 
         /// <summary>

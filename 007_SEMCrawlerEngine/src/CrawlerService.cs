@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net;
-using System.Text;
-using System.Text.RegularExpressions;
 using System.Threading;
 using System.Web;
 using Newtonsoft.Json.Linq;
@@ -152,22 +149,15 @@ namespace SEM.CrawlerEngine.Service
             var parameters = string.Format(request.DeviceType == DeviceType.Mobile ? CrawlerConfig.PromotionLiveMPostDataWithCodeParamsNoCode
                 : CrawlerConfig.PromotionLivePostDataWithCodeParamsNoCode, request.Keyword.Replace("\"", "\\\""), request.AreaCode, device);
             var body = string.Format(request.Islive ? CrawlerConfig.PromotionLivePostDataWithCodeFormatLive : CrawlerConfig.PromotionLivePostDataWithCodeFormatPreview,
-                HttpUtility.UrlEncode(parameters), CookieValue(cookie, CrawlerConfig.PromotionLiveRegexUserIdPattern), CookieValue(cookie, CrawlerConfig.PromotionLiveRegexTokenPattern));
+                HttpUtility.UrlEncode(parameters), Helper.CookieValue(cookie, CrawlerConfig.PromotionLiveRegexUserIdPattern), Helper.CookieValue(cookie, CrawlerConfig.PromotionLiveRegexTokenPattern));
             try
             {
                 var http = (HttpWebRequest)WebRequest.Create(request.Islive ? CrawlerConfig.PromotionLiveAjaxRequestRealTimeUrl : CrawlerConfig.PromotionLiveAjaxRequestPreviewUrl);
-                http.Method = "POST";
-                http.ContentType = "application/x-www-form-urlencoded";
                 http.UserAgent = CrawlerConfig.PromotionLiveUserAgent;
-                http.Referer = string.Format(CrawlerConfig.PromotionLiveRefererUrlFormat, CookieValue(cookie, CrawlerConfig.PromotionLiveRegexUserIdPattern));
+                http.Referer = string.Format(CrawlerConfig.PromotionLiveRefererUrlFormat, Helper.CookieValue(cookie, CrawlerConfig.PromotionLiveRegexUserIdPattern));
                 http.Timeout = int.Parse(CrawlerConfig.HttpRequestTimeout);
                 http.Headers.Set(HttpRequestHeader.Cookie, cookie);
-                var data = Encoding.UTF8.GetBytes(body);
-                using (var stream = http.GetRequestStream())
-                    stream.Write(data, 0, data.Length);
-                using (var response = http.GetResponse())
-                using (var reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
-                    return reader.ReadToEnd().DecodeEncodedNonAsciiCharacters();
+                return Helper.PostText(http, "application/x-www-form-urlencoded", body).DecodeEncodedNonAsciiCharacters();
             }
             catch (WebException ex)
             {
@@ -219,11 +209,6 @@ namespace SEM.CrawlerEngine.Service
                 TopCount = ads.Count(a => a.PostionType == PositionType.BaiduTop),
                 RightCount = ads.Count(a => a.PostionType == PositionType.BaiduRight)
             };
-        }
-
-        private static string CookieValue(string cookie, string pattern)
-        {
-            return new Regex(pattern).Match(cookie ?? string.Empty).Groups["value"].Value;
         }
     }
 }

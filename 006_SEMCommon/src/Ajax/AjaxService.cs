@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net;
-using System.Text;
-using System.Text.RegularExpressions;
 using System.Web;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -157,29 +154,15 @@ namespace SEM.Ajax.Supplier
         private static T Request<T>(string cookie, string path, object parameters)
         {
             var request = (HttpWebRequest)WebRequest.Create(CrawlerConfig.PromotionLiveAjaxResponseUrl + "?path=" + path);
-            request.Method = "POST";
-            request.ContentType = "application/x-www-form-urlencoded";
             request.Headers.Set(HttpRequestHeader.Cookie, cookie);
             request.Timeout = int.Parse(CrawlerConfig.HttpRequestTimeout);
-            var body = Encoding.UTF8.GetBytes(string.Format("path={0}&params={1}&userid={2}&token={3}", HttpUtility.UrlEncode(path),
-                HttpUtility.UrlEncode(JsonConvert.SerializeObject(parameters)), CookieValue(cookie, CrawlerConfig.PromotionLiveRegexUserIdPattern),
-                CookieValue(cookie, CrawlerConfig.PromotionLiveRegexTokenPattern)));
-            using (var stream = request.GetRequestStream())
-                stream.Write(body, 0, body.Length);
-
-            string text;
-            using (var response = request.GetResponse())
-            using (var reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
-                text = reader.ReadToEnd();
+            var text = Helper.PostText(request, "application/x-www-form-urlencoded", string.Format("path={0}&params={1}&userid={2}&token={3}",
+                HttpUtility.UrlEncode(path), HttpUtility.UrlEncode(JsonConvert.SerializeObject(parameters)),
+                Helper.CookieValue(cookie, CrawlerConfig.PromotionLiveRegexUserIdPattern), Helper.CookieValue(cookie, CrawlerConfig.PromotionLiveRegexTokenPattern)));
             var answer = JObject.Parse(text);
             if ((int)answer["status"] != 200)
                 throw new Exception("凤巢请求失败：" + text);
             return answer["data"].ToObject<T>();
-        }
-
-        private static string CookieValue(string cookie, string pattern)
-        {
-            return new Regex(pattern).Match(cookie ?? string.Empty).Groups["value"].Value;
         }
     }
 }

@@ -1,13 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
-using System.IO;
 using System.Linq;
 using System.Net;
-using System.Text;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using SEM.Common;
+using SEM.CrawlerComm;
 
 namespace SEM.API.Service
 {
@@ -100,21 +99,12 @@ namespace SEM.API.Service
         /// </summary>
         protected List<T> Call<T>(string method, object body)
         {
-            var request = (HttpWebRequest)WebRequest.Create(ApiUrl + "/" + method);
-            request.Method = "POST";
-            request.ContentType = "application/json; charset=utf-8";
-            var data = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(new
-            {
-                header = new { username = header.UserName, password = header.Password, token = header.Token },
-                body = body
-            }));
-            using (var stream = request.GetRequestStream())
-                stream.Write(data, 0, data.Length);
-
-            string text;
-            using (var response = request.GetResponse())
-            using (var reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
-                text = reader.ReadToEnd();
+            var text = Helper.PostText((HttpWebRequest)WebRequest.Create(ApiUrl + "/" + method), "application/json; charset=utf-8",
+                JsonConvert.SerializeObject(new
+                {
+                    header = new { username = header.UserName, password = header.Password, token = header.Token },
+                    body = body
+                }));
             var answer = JObject.Parse(text);
             if ((int)answer["header"]["status"] != 0)
                 throw new Exception(string.Join(";", answer["header"]["failures"].Select(f => (string)f["message"])));
