@@ -133,12 +133,12 @@ namespace SEM.AutoBid.Tests
             var task = Task(83, 50f, 0.01f);
             var words = new List<AutoBidKeyword> { Word(83, 4004, "同城送花", 2001, 3002) };
             var uploads = 0;
-            AutoBidPool.WordChangedEvent onChange = (t, w) => { if (w.BidData.Status == AutoBidKeywordStatus.Uploading) uploads++; };
+            AutoBidPool.WordChangedEvent onChange = (t, w) => { if (w.BidData.Status == AutoBidKeywordStatus.Uploading) Interlocked.Increment(ref uploads); };
             AutoBidPool.WordChanged += onChange;
             try
             {
                 Start(task, words);
-                SpinWait.SpinUntil(() => uploads >= 2, TimeSpan.FromSeconds(30));
+                Assert.True(SpinWait.SpinUntil(() => uploads >= 2, TimeSpan.FromSeconds(30)));
                 AutoBidPool.QuitBid(task);
 
                 Assert.True(ended.WaitOne(TimeSpan.FromSeconds(10)));

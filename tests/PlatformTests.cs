@@ -58,8 +58,8 @@ namespace SEM.AutoBid.Tests
             var cookie = standIn.SignIn("standin-user");
             var account = Account(10001, "standin-user");
             List<long> failed;
-            TaskBll.Instance.UploadPrice(account, cookie, new Dictionary<long, float> { { 4001, 2.9f } }, out failed);
-            var words = new[] { Word(4001, 2001, 3001), Word(4005, 2002, 3003), Word(4999, 2001, 3001) };
+            TaskBll.Instance.UploadPrice(account, cookie, new Dictionary<long, float> { { 4003, 2.9f } }, out failed);
+            var words = new[] { Word(4003, 2001, 3002), Word(4005, 2002, 3003), Word(4999, 2001, 3001) };
             var task = new AutoBidTask { Id = 1, AccountId = 10001, BidDevice = BidDevice.PC };
 
             Assert.True(TaskBll.Instance.SyncAutoBidInfo(account, task, words, cookie, false, true));

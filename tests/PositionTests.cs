@@ -75,7 +75,7 @@ namespace SEM.AutoBid.Tests
         {
             var account = SignedIn(10001, "standin-user", "www.flower-shop.com");
             var task = new AutoBidTask { Id = 71, AccountId = 10001 };
-            var words = new[] { Word(71, 4001, "鲜花速递"), Word(71, 4002, "玫瑰花"), Word(71, 4006, "母亲节康乃馨") };
+            var words = new[] { Word(71, 4001, "鲜花速递"), Word(71, 4002, "玫瑰花"), Word(71, 4006, "母亲节康乃馨"), Word(71, 4003, "百合花") };
 
             Refresh(account, task, words);
 
@@ -84,14 +84,14 @@ namespace SEM.AutoBid.Tests
             Assert.Equal(new[] { 3, 2, 2 }, words[0].PcAdDistribution);
             Assert.Equal(new[] { (int)PositionType.BaiduLeft, 3 }, new[] { words[1].PcCurrentPositionType, words[1].PcCurrentPosition });
             Assert.Equal(PositionValue.NoShow, words[2].PcCurrentPosition);
-            Assert.Equal(3, chunks.Sum());
+            Assert.Equal(4, chunks.Sum());
             Assert.All(words, w => Assert.Equal(AutoBidKeywordStatus.Complete, w.BidData.Status));
 
-            // A higher price at the platform lifts the ad from the first top place to the third left place.
+            // A higher price at the platform lifts the ad from the second left place to the first.
             List<long> failed;
-            TaskBll.Instance.UploadPrice(account, CookieManager.GetCookie(10001).Cookie, new Dictionary<long, float> { { 4001, 3.0f } }, out failed);
-            Refresh(account, task, words[0]);
-            Assert.Equal(new[] { (int)PositionType.BaiduLeft, 3 }, new[] { words[0].PcCurrentPositionType, words[0].PcCurrentPosition });
+            TaskBll.Instance.UploadPrice(account, CookieManager.GetCookie(10001).Cookie, new Dictionary<long, float> { { 4003, 2.0f } }, out failed);
+            Refresh(account, task, words[3]);
+            Assert.Equal(new[] { (int)PositionType.BaiduLeft, 1 }, new[] { words[3].PcCurrentPositionType, words[3].PcCurrentPosition });
 
             Busy(true);
             try

@@ -22,7 +22,11 @@ namespace SEM.AutoBid.UI
         /// <summary>
         /// 修改任务状态
         /// </summary>
-        public event Action<AutoBidTask> AutoBidTaskStatusChanged;
+        public event Action<AutoBidTask> AutoBidTaskStatusChanged
+        {
+            add { el += value; }
+            remove { el -= value; }
+        }
 
 
         /// <summary>

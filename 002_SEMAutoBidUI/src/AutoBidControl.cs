@@ -213,8 +213,8 @@ namespace SEM.AutoBid.UI
         private Action<int> taskStartChangedHandler;
 
         /// <summary>
-        /// Backing fields of the events: ek TaskTreeSelectedChanged, el the task status change raised
-        /// by OnTaskStatusChanged, em TaskProgressChanged, en waitingGetRank.
+        /// Backing fields of the events: ek TaskTreeSelectedChanged, el AutoBidTaskStatusChanged
+        /// (raised by OnTaskStatusChanged), em TaskProgressChanged, en waitingGetRank.
         /// </summary>
         private Action<CustomTaskNode> ek;
         private Action<AutoBidTask> el;

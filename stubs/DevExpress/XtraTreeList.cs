@@ -147,19 +147,16 @@ namespace DevExpress.XtraTreeList
 
     public class FocusedNodeChangedEventArgs : NodeEventArgs
     {
-        public FocusedNodeChangedEventArgs(TreeListNode oldNode, TreeListNode node)
+        public FocusedNodeChangedEventArgs(TreeListNode node)
             : base(node)
         {
-            OldNode = oldNode;
         }
-
-        public TreeListNode OldNode { get; }
     }
 
     public class BeforeFocusNodeEventArgs : FocusedNodeChangedEventArgs
     {
-        public BeforeFocusNodeEventArgs(TreeListNode oldNode, TreeListNode node)
-            : base(oldNode, node)
+        public BeforeFocusNodeEventArgs(TreeListNode node)
+            : base(node)
         {
         }
 
@@ -371,7 +368,7 @@ namespace DevExpress.XtraTreeList
                 var handler = FocusedNodeChanged;
                 if (handler != null)
                 {
-                    handler(this, new FocusedNodeChangedEventArgs(oldFocus, focusedNode));
+                    handler(this, new FocusedNodeChangedEventArgs(focusedNode));
                 }
             }
         }
@@ -391,7 +388,7 @@ namespace DevExpress.XtraTreeList
             {
                 return;
             }
-            var before = new BeforeFocusNodeEventArgs(focusedNode, node);
+            var before = new BeforeFocusNodeEventArgs(node);
             if (BeforeFocusNode != null)
             {
                 BeforeFocusNode(this, before);
@@ -401,7 +398,6 @@ namespace DevExpress.XtraTreeList
                 return;
             }
             CloseEditor(true);
-            var oldNode = focusedNode;
             focusedNode = node;
             for (var parent = node == null ? null : node.ParentNode; parent != null; parent = parent.ParentNode)
             {
@@ -415,7 +411,7 @@ namespace DevExpress.XtraTreeList
             Invalidate();
             if (FocusedNodeChanged != null)
             {
-                FocusedNodeChanged(this, new FocusedNodeChangedEventArgs(oldNode, node));
+                FocusedNodeChanged(this, new FocusedNodeChangedEventArgs(node));
             }
         }
 

@@ -35,7 +35,6 @@ namespace BaiduStandIn
         public string Name;
         public int Status;
         public float MPriceFactor;
-        public float Budget;
         /// <summary>The plan's own region ids, or null when it uses the account's.</summary>
         public string[] Regions;
     }
@@ -106,11 +105,6 @@ namespace BaiduStandIn
         public Account AccountById(long id)
         {
             return Accounts.FirstOrDefault(a => a.Id == id);
-        }
-
-        public bool Owns(long accountId, Keyword keyword)
-        {
-            return Plans.Any(p => p.Id == keyword.PlanId && p.AccountId == accountId);
         }
     }
 }
