@@ -393,8 +393,11 @@ namespace SEM.CrawlerComm
                     // recurses down the tree. The monitor lock is reentrant on the same thread.
                     CustomThreadService.Instance.CancelSubThreads(_InternalThread.ManagedThreadId);
                     // Interrupt only takes effect when the thread blocks in a wait, sleep or join.
-                    // Code that never blocks keeps running.
-                    _InternalThread.Interrupt();
+                    // Code that never blocks keeps running. The thread's own release at the end of
+                    // ThreadEntry also comes here; it is not interrupted, since the pending interrupt
+                    // would be thrown by a wait in its callback or in Cleanup.
+                    if (_InternalThread != Thread.CurrentThread)
+                        _InternalThread.Interrupt();
                 }
             }
         }

@@ -32,18 +32,18 @@ namespace SEM.CrawlerComm
         /// <param name="parentId">父线程ID</param>
         internal void CancelSubThreads(int parentId)
         {
+            List<ICustomThread> threads;
             lock (Locker)
             {
-                if (_threads != null)
-                {
-                    // This query is evaluated lazily inside the lock while the loop disposes each
-                    // matching thread.
-                    var threads = _threads.Values.Where(t => t.ParentID == parentId);
-                    foreach (var thread in threads)
-                    {
-                        thread.Dispose();
-                    }
-                }
+                if (_threads == null)
+                    return;
+                threads = _threads.Values.Where(t => t.ParentID == parentId).ToList();
+            }
+            // The threads are disposed (cancelled) outside the lock: Cancel takes the thread's own
+            // lock and then this one, so holding this lock while cancelling could deadlock.
+            foreach (var thread in threads)
+            {
+                thread.Dispose();
             }
         }
 
@@ -66,14 +66,13 @@ namespace SEM.CrawlerComm
         {
             lock (Locker)
             {
-                if (_threads != null)
-                {
-                    _threads.Remove(thread.ID);
-                    // Disposing the thread calls its Cancel. That has no effect once the thread is
-                    // Stopped or Aborted.
-                    thread.Dispose();
-                }
+                if (_threads == null)
+                    return;
+                _threads.Remove(thread.ID);
             }
+            // Disposing the thread calls its Cancel (outside the lock, as in CancelSubThreads).
+            // That has no effect once the thread is Stopped or Aborted.
+            thread.Dispose();
         }
 
         #endregion
