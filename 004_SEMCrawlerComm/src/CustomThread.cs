@@ -221,6 +221,10 @@ namespace SEM.CrawlerComm
                 // Release and the callback run on both success and failure, so the service never
                 // keeps a finished thread.
                 CustomThreadService.Instance.Release(this);
+                // Release cancels the thread itself, after which no Cancel interrupts it. An
+                // interrupt that came after the work ended is taken here; a wait in the callback or
+                // in Cleanup would throw it out of the thread.
+                try { Thread.Sleep(0); } catch (ThreadInterruptedException) { }
                 CompleteThread(exception);
             }
         }
@@ -381,9 +385,9 @@ namespace SEM.CrawlerComm
         {
             lock (Locker)
             {
-                // Only a thread that exists and is neither Stopped nor Aborted is cancelled. For
-                // any other thread Cancel does nothing.
-                if (_InternalThread != null
+                // Only a thread that exists, is neither Stopped nor Aborted and is not cancelled yet
+                // is cancelled. For any other thread Cancel does nothing, so it is interrupted once.
+                if (_InternalThread != null && !_cancelling
                     && (_InternalThread.ThreadState
                         & (System.Threading.ThreadState.Stopped | System.Threading.ThreadState.Aborted)) == 0)
                 {
