@@ -10,9 +10,10 @@ namespace SEM.AutoBid.Tests
     public class CustomThreadTests
     {
         [Fact]
-        public void CallbackOnTheWorkerMayWaitAndACancelledThreadReportsIt()
+        public void CallbackOnTheWorkerMayWaitAndACancelledThreadIsInterruptedOnceAndReportsIt()
         {
             var cancelled = new List<bool>();
+            var cleanedUp = false;
             var done = new CountdownEvent(2);
             // Waits, as the bidding engine's callbacks do; a pending interrupt would throw here.
             CustomThreadCallback callback = arg => { Thread.Sleep(1); lock (cancelled) cancelled.Add(arg.IsCancelled); done.Signal(); };
@@ -21,15 +22,24 @@ namespace SEM.AutoBid.Tests
             var starter = new Thread(() =>
             {
                 CustomThread.Start("finishing", () => { }, callback);
-                blocked = CustomThread.Start("cancelled", () => Thread.Sleep(Timeout.Infinite), callback);
+                blocked = CustomThread.Start("cancelled", () =>
+                {
+                    try { Thread.Sleep(Timeout.Infinite); }
+                    finally { Thread.Sleep(100); cleanedUp = true; }
+                }, callback);
             });
             starter.Start();
             starter.Join();
 
             blocked.Cancel();
+            // Cancelled again while it cleans up, as the task's thread cascades to its word threads and
+            // stopping a task cancels each of them.
+            Thread.Sleep(30);
+            blocked.Cancel();
 
             Assert.True(done.Wait(TimeSpan.FromSeconds(10)));
             Assert.Equal(new[] { false, true }, cancelled.OrderBy(c => c));
+            Assert.True(cleanedUp);
         }
     }
 }
