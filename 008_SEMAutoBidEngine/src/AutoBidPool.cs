@@ -256,15 +256,14 @@ namespace SEM.AutoBid.Engine
                     string.IsNullOrEmpty(word.ReplaceKeyword) ? word.Name : word.ReplaceKeyword, word.IsHealthWord, task.BidDevice);
                 request.TaskId = task.Id;
                 CrawlerItem item = null;
-                using (var done = new ManualResetEvent(false))
+                // Not disposed: when the word is cancelled during the wait, the crawler still sets it.
+                var done = new ManualResetEvent(false);
+                CrawlerService.GetInstance().CrawlAsync(state =>
                 {
-                    CrawlerService.GetInstance().CrawlAsync(state =>
-                    {
-                        item = (CrawlerItem)state;
-                        done.Set();
-                    }, request);
-                    done.WaitOne();
-                }
+                    item = (CrawlerItem)state;
+                    done.Set();
+                }, request);
+                done.WaitOne();
                 if (item.Error != null)
                 {
                     End(AutoBidKeywordStatus.Skipped, DetailInfo.RealTimeRankNotFound, "获取排名失败：" + item.Error.Message);
