@@ -221,9 +221,9 @@ namespace SEM.CrawlerComm
                 // Release and the callback run on both success and failure, so the service never
                 // keeps a finished thread.
                 CustomThreadService.Instance.Release(this);
-                // Release cancels the thread itself, after which no Cancel interrupts it. An
-                // interrupt that came after the work ended is taken here; a wait in the callback or
-                // in Cleanup would throw it out of the thread.
+                // Release cancels the thread itself, after which no Cancel interrupts it. The
+                // interrupt of that cancel, or of one that came after the work ended, is taken here;
+                // a wait in the callback or in Cleanup would throw it out of the thread.
                 try { Thread.Sleep(0); } catch (ThreadInterruptedException) { }
                 CompleteThread(exception);
             }
@@ -397,11 +397,8 @@ namespace SEM.CrawlerComm
                     // recurses down the tree. The monitor lock is reentrant on the same thread.
                     CustomThreadService.Instance.CancelSubThreads(_InternalThread.ManagedThreadId);
                     // Interrupt only takes effect when the thread blocks in a wait, sleep or join.
-                    // Code that never blocks keeps running. The thread's own release at the end of
-                    // ThreadEntry also comes here; it is not interrupted, since the pending interrupt
-                    // would be thrown by a wait in its callback or in Cleanup.
-                    if (_InternalThread != Thread.CurrentThread)
-                        _InternalThread.Interrupt();
+                    // Code that never blocks keeps running.
+                    _InternalThread.Interrupt();
                 }
             }
         }
