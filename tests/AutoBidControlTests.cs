@@ -19,6 +19,8 @@ using SEM.AutoBid.UI;
 using SEM.AutoBid.UI.AutoBid;
 using SEM.AutoBid.UI.AutoBid.Biding;
 using SEM.AutoBid.UI.AutoBid.Logging;
+using SEM.Common;
+using SEM.CrawlerComm;
 using SEM.MaterialDataAccess;
 using Xunit;
 
@@ -172,6 +174,65 @@ namespace SEM.AutoBid.Tests
             Assert.Equal(new long[] { 1001, 1003 }, StoredWords());
             Assert.Equal(new[] { CheckState.Checked, CheckState.Unchecked, CheckState.Indeterminate, CheckState.Indeterminate, CheckState.Indeterminate, CheckState.Indeterminate },
                 new[] { rose.CheckState, lily.CheckState, plan.CheckState, account.CheckState, folderNode.CheckState, folderRoot.CheckState });
+        }
+
+        [Fact]
+        public void RankChunksAreSavedWithEachDevicesOwnPositionTypeAndDistribution()
+        {
+            Load();
+            var task = control.CurrentTask;
+            Call("AddWordsToTask", LocalDataBLL.Default.GetKeywordByCondition(AccountId, null, null), false);
+            var word = TaskBll.Instance.GetTaskKeyword(task, AccountId).First(w => w.KeywordId == 1001);
+            // The PC crawl found no ad; BidData still holds the position type of an earlier fetch.
+            word.BidData.PositionType = (int)PositionType.BaiduTop;
+            word.PcCurrentPosition = PositionValue.NoShow;
+            word.PcCurrentPositionType = 0;
+            word.PcAdDistribution = new[] { 3, 2, 2 };
+            word.MobiAdDistribution = new[] { 3, 1 };
+
+            Call("Instance_RefreshChunkCompleted", task, new[] { word }, BidDevice.PC);
+            Call("Instance_RefreshChunkCompleted", task, new[] { word }, BidDevice.Mobile);
+
+            var stored = TaskBll.Instance.GetTaskKeyword(task, AccountId).First(w => w.KeywordId == 1001);
+            Assert.Equal(0, stored.PcCurrentPositionType);
+            Assert.Equal(new[] { 3, 1 }, stored.MobiAdDistribution);
+            Assert.Equal(new[] { 3, 2, 2 }, stored.PcAdDistribution);
+        }
+
+        [Fact]
+        public void SyncingTaskWordsWithoutASignedInAccountReportsAFailure()
+        {
+            Load();
+            var captions = new List<string>();
+            var close = new System.Windows.Forms.Timer { Interval = 200 };
+            close.Tick += delegate
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                {
+                    captions.Add(form.Text);
+                    form.Close();
+                }
+            };
+            close.Start();
+            try
+            {
+                // No login handler is set, so no cookie can be had for the account.
+                Call("simpleButtonSync_Click", control, EventArgs.Empty);
+            }
+            finally
+            {
+                close.Dispose();
+            }
+            Assert.Equal(new[] { "同步失败" }, captions);
+        }
+
+        [Fact]
+        public void AWrongPasswordForAnAccountWithoutCookieGivesNoTokenAndCanBeAskedAgain()
+        {
+            Load();
+            Assert.Null(Call("GetWrongPasswordTokenHandler", AccountId));
+            Assert.Null(Call("GetWrongPasswordTokenHandler", AccountId));
+            Assert.Empty((List<long>)typeof(AutoBidControl).GetField("WaitingLoginAccountIds", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null));
         }
 
         [Fact]

@@ -87,6 +87,12 @@ namespace SEM.AutoBid.Tests
             Assert.Equal(4, chunks.Sum());
             Assert.All(words, w => Assert.Equal(AutoBidKeywordStatus.Complete, w.BidData.Status));
 
+            // The mobile page's distribution (top, bottom) goes to the mobile field only.
+            GettingPositionManager.Instance.RefreshPosiiton(account, task, new[] { words[0] }, BidDevice.Mobile);
+            Assert.True(completed.WaitOne(TimeSpan.FromSeconds(60)));
+            Assert.Equal(new[] { 3, 3 }, words[0].MobiAdDistribution);
+            Assert.Equal(new[] { 3, 2, 2 }, words[0].PcAdDistribution);
+
             // A higher price at the platform lifts the ad from the second left place to the first.
             List<long> failed;
             TaskBll.Instance.UploadPrice(account, CookieManager.GetCookie(10001).Cookie, new Dictionary<long, float> { { 4003, 2.0f } }, out failed);
@@ -116,6 +122,8 @@ namespace SEM.AutoBid.Tests
             try
             {
                 Refresh(account, task, words);
+                GettingPositionManager.Instance.RefreshPosiiton(account, task, words, BidDevice.Mobile);
+                Assert.True(completed.WaitOne(TimeSpan.FromSeconds(60)));
             }
             finally
             {
@@ -123,6 +131,7 @@ namespace SEM.AutoBid.Tests
             }
             Assert.Equal(new[] { (int)PositionType.BaiduTop, 1 }, new[] { words[0].PcCurrentPositionType, words[0].PcCurrentPosition });
             Assert.Equal(new[] { 3, 2, 2 }, words[0].PcAdDistribution);
+            Assert.Equal(new[] { 3, 3 }, words[0].MobiAdDistribution);
             Assert.Equal(new[] { (int)PositionType.BaiduLeft, 3 }, new[] { words[1].PcCurrentPositionType, words[1].PcCurrentPosition });
 
             // This account has no rank quota left, so its ranks come from the crawler.

@@ -13,17 +13,20 @@ namespace SEM.AutoBid.Tests
     public class SchedulingAndLogTests
     {
         [Fact]
-        public void RunningIntervalTaskIsRunAtTheFirstCheck()
+        public void RunningIntervalTaskIsRunAtTheFirstCheckAndAgainAfterAFailingRun()
         {
             var task = new AutoBidTask { Id = 91, AccountId = 1, TaskStatus = TaskStatus.Running, IsAutoBidScheduleEnabled = true, TaskScheduleType = TaskScheduleType.间隔时间, CycleTimes = 2 };
-            var scheduled = new ManualResetEvent(false);
-            Action<AutoBidTask> onSchedule = t => { if (t.Id == 91) scheduled.Set(); };
+            var scheduled = new AutoResetEvent(false);
+            var calls = 0;
+            // The first run's handler fails; the schedule must go on with the next check.
+            Action<AutoBidTask> onSchedule = t => { if (t.Id == 91) { scheduled.Set(); if (++calls == 1) throw new InvalidOperationException("handler failed"); } };
             AutoRunTaskManager.RunTaskBySchedule += onSchedule;
             AutoBidTaskCacheManager.AddTask(1, task);
             try
             {
                 AutoRunTaskManager.RunAutoTask();
                 // The manager checks once a minute, the first time a minute after it starts.
+                Assert.True(scheduled.WaitOne(TimeSpan.FromSeconds(75)));
                 Assert.True(scheduled.WaitOne(TimeSpan.FromSeconds(75)));
             }
             finally

@@ -278,7 +278,8 @@ namespace SEM.AutoBid.UI
             
             ApiTokenInfo apiTokenInfo;
             BaiduAccountCookie cookieInfo = CookieManager.FindCookie(accountId);
-            LogHandlerService.DefaultLogger.WriteLog(cookieInfo.Account.Name + "：竞价中API密码错误");
+            string accountName = cookieInfo != null ? cookieInfo.Account.Name : accountId.ToString();
+            LogHandlerService.DefaultLogger.WriteLog(accountName + "：竞价中API密码错误");
             if (cookieInfo != null)
             {
                 bool success = CookieManager.ManualLogin(cookieInfo, this);
@@ -299,7 +300,7 @@ namespace SEM.AutoBid.UI
                     return apiTokenInfo;
                 }
             }
-            LogHandlerService.DefaultLogger.WriteLog(cookieInfo.Account.Name + "：竞价中API密码错误，并且没有获取到正确密码。");
+            LogHandlerService.DefaultLogger.WriteLog(accountName + "：竞价中API密码错误，并且没有获取到正确密码。");
             WaitingLoginAccountIds.Remove(accountId);
             return null;
         }

@@ -470,33 +470,36 @@ namespace SEM.AutoBid.UI
             }
             this.accountTreeSource.Clear();
 
-            // The account id is captured here, so the completion callback can detect an account
-            // switch that happened during the load.
+            // The account and its id are captured here, so the completion callback can detect an
+            // account switch that happened during the load. The worker builds its own list; only
+            // the callback of the current load copies it into accountTreeSource on the UI thread.
             long currentAccountId = lastTreeAccountId;
+            SEMAccountData currentAccount = this.CurrentAccount;
+            List<CustomAddingTreeNode> nodes = new List<CustomAddingTreeNode>();
             this.accountTreeThread = CustomThread.Start("load account tree", () =>
             {
 
                 // A non-empty cache is reused without touching local data; an empty cache always
                 // triggers a reload.
                 if (isForeRefresh == false
-                    && dicAddingTreeSourse[this.lastTreeAccountId].Any())
+                    && dicAddingTreeSourse[currentAccountId].Any())
                 {
-                    this.accountTreeSource.AddRange(dicAddingTreeSourse[this.lastTreeAccountId]);
+                    nodes.AddRange(dicAddingTreeSourse[currentAccountId]);
                     return;
                 }
 
-                var projectList = LocalDataBLL.Default.GetAllPlan(this.lastTreeAccountId);
+                var projectList = LocalDataBLL.Default.GetAllPlan(currentAccountId);
                 if (projectList != null && projectList.Any())
                 {
                     // Nodes are added flat with a level tag: account 0, plans 1, units 3. Parent
                     // links come from the node objects, not from the order of this list.
-                    accountTreeSource.Add(new CustomAddingTreeNode(this.CurrentAccount, 0));
+                    nodes.Add(new CustomAddingTreeNode(currentAccount, 0));
                     foreach (var project in projectList)
                     {
-                        accountTreeSource.Add(new CustomAddingTreeNode(project, 1));
+                        nodes.Add(new CustomAddingTreeNode(project, 1));
                     }
-                    var allUnit = LocalDataBLL.Default.GetAllUnit(this.lastTreeAccountId);
-                    var dicWordCountGroups = LocalDataBLL.Default.GetUnitKeywordCount(this.lastTreeAccountId);
+                    var allUnit = LocalDataBLL.Default.GetAllUnit(currentAccountId);
+                    var dicWordCountGroups = LocalDataBLL.Default.GetUnitKeywordCount(currentAccountId);
                     if (allUnit != null && allUnit.Any())
                     {
                         foreach (var unit in allUnit)
@@ -506,7 +509,7 @@ namespace SEM.AutoBid.UI
                             {
                                 customItem.WordsCount = dicWordCountGroups[unit.ID];
                             }
-                            accountTreeSource.Add(customItem);
+                            nodes.Add(customItem);
                         }
                     }
                 }
@@ -515,19 +518,19 @@ namespace SEM.AutoBid.UI
                 var monitorRoot = new SEMMonitorFolderRoot();
                 // The monitor-folder root takes the negative account id, so its id cannot collide
                 // with a positive account id. For example, account 1024 gets root id -1024.
-                monitorRoot.Id = -this.lastTreeAccountId;
+                monitorRoot.Id = -currentAccountId;
                 monitorRoot.Name = "监控文件夹";
-                var monitorFolderes = LocalDataBLL.Default.GetMonitorFolders(this.lastTreeAccountId);
+                var monitorFolderes = LocalDataBLL.Default.GetMonitorFolders(currentAccountId);
                 // The monitor-folder root is added only when the account has folders, so no empty
                 // root appears.
                 if (monitorFolderes != null && monitorFolderes.Any())
                 {
                     var semMonitor = new CustomAddingTreeNode(monitorRoot, 0, 5);
-                    accountTreeSource.Add(semMonitor);
+                    nodes.Add(semMonitor);
 
                     foreach (var monitor in monitorFolderes)
                     {
-                        accountTreeSource.Add(new CustomAddingTreeNode(monitor, semMonitor.ID, 6));
+                        nodes.Add(new CustomAddingTreeNode(monitor, semMonitor.ID, 6));
                     }
 
                 }
@@ -535,8 +538,8 @@ namespace SEM.AutoBid.UI
 
                 // The cache is replaced by what was just built, so a forced reload overwrites
                 // earlier data.
-                dicAddingTreeSourse[this.lastTreeAccountId].Clear();
-                dicAddingTreeSourse[this.lastTreeAccountId].AddRange(accountTreeSource);
+                dicAddingTreeSourse[currentAccountId].Clear();
+                dicAddingTreeSourse[currentAccountId].AddRange(nodes);
             }, (arg) =>
             {
                 //任务已经取消或者账户已经发生切换,则不会加载树
@@ -544,6 +547,7 @@ namespace SEM.AutoBid.UI
                 {
                     if (arg.Exception == null)
                     {
+                        this.accountTreeSource.AddRange(nodes);
                         this.treeListAddingWord.DataSource = accountTreeSource;
                         this.treeListAddingWord.RefreshDataSource();
                         foreach (TreeListNode item in this.treeListAddingWord.Nodes)

@@ -225,13 +225,14 @@ namespace SEM.AutoBid.UI
                 this.wordThread.Cancel();
             }
 
-            // wordSource is emptied before the background load and filled from the worker thread;
-            // the grid is only rebound to it in the completion callback.
+            // wordSource is emptied before the background load and filled in the completion
+            // callback of the current load, where the grid is rebound to it.
             wordSource.Clear();
 
             wordLoading.ShowLoading();
 
             var currentTask = lastTask;
+            List<AutoBidKeyword> taskWords = null;
 
             // The worker captures currentTask, a snapshot of lastTask; the completion callback
             // compares it with lastTask so a load for a task the user has since left is discarded
@@ -250,10 +251,7 @@ namespace SEM.AutoBid.UI
                      AutoBidWordCacheManager.SetTaskWords(currentTask.Id, dataSource);
                  }
 
-                 if (dataSource != null && dataSource.Any())
-                 {
-                     wordSource.AddRange(dataSource);
-                 }
+                 taskWords = dataSource;
 
                  // The worker waits, polling every three seconds, until the adding tree has
                  // finished resetting, so the completion callback's tree check-state refresh sees
@@ -269,6 +267,10 @@ namespace SEM.AutoBid.UI
                  {
                      if (arg.Exception == null)
                      {
+                         if (taskWords != null && taskWords.Any())
+                         {
+                             wordSource.AddRange(taskWords);
+                         }
                          this.gridControlWords.DataSource = wordSource;
                          this.gridControlWords.RefreshDataSource();
 

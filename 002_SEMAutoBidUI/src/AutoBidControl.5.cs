@@ -312,10 +312,9 @@ namespace SEM.AutoBid.UI
             using (MemoryStream ms = new MemoryStream())
             {
                 gridViewWords.SaveLayoutToStream(ms);
-                // GetBuffer hands back the stream's underlying array, and the prefix counts that
-                // whole array. The reader therefore reads exactly as many bytes as were written
-                // here.
-                byte[] buffer = ms.GetBuffer();
+                // ToArray copies only the bytes the grid wrote, without the stream's unused
+                // capacity. The prefix counts them, so the reader reads exactly those bytes.
+                byte[] buffer = ms.ToArray();
                 int length = buffer.Length;
                 byte[] size = new byte[4];
                 // The length is written high byte first, the same big-endian order

@@ -565,7 +565,7 @@ namespace SEM.AutoBid.UI
             AppendLog(obj, string.Format("[{0}]获取排名结束。", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")));
             // Completion can be raised for a task other than the one on screen. The log line is
             // still written, but the grid is refreshed only for the current task.
-            if (obj.Id == this.CurrentTask.Id)
+            if (this.CurrentTask != null && obj.Id == this.CurrentTask.Id)
             {
                 gridViewWords.RefreshData();
             }
@@ -590,7 +590,7 @@ namespace SEM.AutoBid.UI
                         CompetitorDomain = item.PcCompetitorDomain,
                         CurrentPosition = item.PcCurrentPosition,
                         KeywordId = item.KeywordId,
-                        PositionType = item.BidData.PositionType,
+                        PositionType = item.PcCurrentPositionType,
                         PcOriginalPrice = item.PcOriginalPrice,
                         Status = item.BidData.Status,
                         PcCompetitorDomain = item.PcCompetitorDomain,
@@ -606,7 +606,7 @@ namespace SEM.AutoBid.UI
                 {
                     info.Add(new CurrentPositionInfo()
                     {
-                        AdDistribution = item.PcAdDistribution,
+                        AdDistribution = item.MobiAdDistribution,
                         CompetitorDomain = item.PcCompetitorDomain,
                         CurrentPosition = item.MoblieCurrentPosition,
                         KeywordId = item.KeywordId,
@@ -622,7 +622,7 @@ namespace SEM.AutoBid.UI
 
             // The grid is touched only if the chunk belongs to the task on screen. The refresh
             // goes through RunInvokeAction so that it runs against this control.
-            if (task.Id == this.CurrentTask.Id)
+            if (this.CurrentTask != null && task.Id == this.CurrentTask.Id)
             {
                 Action action = new Action(() =>
                     {
@@ -662,13 +662,13 @@ namespace SEM.AutoBid.UI
                     }, false);
             }
 
-            if (syncError == null)
+            if (result && syncError == null)
             {
                 XtraMessageBox.Show(this, "同步竞价关键词成功。", "同步关键词", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             else
             {
-                LogHandlerService.DefaultLogger.WriteLog(syncError);
+                if (syncError != null) LogHandlerService.DefaultLogger.WriteLog(syncError);
                 XtraMessageBox.Show(this, "更新关键失败,请重试。", "同步失败", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
 

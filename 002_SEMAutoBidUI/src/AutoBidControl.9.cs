@@ -77,14 +77,14 @@ namespace SEM.AutoBid.UI
                     TaskBll.Instance.SaveAutoBidSummary(task.AccountId, task.Id, new AutoBidSummary[] { task.Summary });
 
                     //记录item
-                    this.AppendLog(this.CurrentTask, new string[] { String.Format("{0} 竞价任务被手动停止", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")) });
+                    this.AppendLog(task, new string[] { String.Format("{0} 竞价任务被手动停止", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")) });
                 }
             });
 
             AutoBidTask currentTask = this.CurrentTask;
             // Only a matching AccountId and Id pair triggers the refresh. Other cancelled tasks
             // leave the visible panels as they are.
-            if (tasks.Any(t => t.AccountId == currentTask.AccountId && t.Id == currentTask.Id))
+            if (currentTask != null && tasks.Any(t => t.AccountId == currentTask.AccountId && t.Id == currentTask.Id))
             {
                 OnTaskStatusChanged(currentTask);
             }
@@ -165,7 +165,7 @@ namespace SEM.AutoBid.UI
             {
                 // The grid and panels are rebuilt only for the task on screen. For any other task
                 // only the tree is redrawn.
-                if (plan.Id == CurrentTask.Id)
+                if (CurrentTask != null && plan.Id == CurrentTask.Id)
                 {
                     this.gridViewWords.RefreshData();
                     OnTaskStatusChanged(plan);
@@ -197,7 +197,7 @@ namespace SEM.AutoBid.UI
         {
             // Price changes are redrawn only when the config option is on and the word belongs to
             // the task on screen.
-            if (CommonConfigManager.InternalConfig.IsShowPriceChangeOnGrid && plan.Id == this.CurrentTask.Id)
+            if (CommonConfigManager.InternalConfig.IsShowPriceChangeOnGrid && this.CurrentTask != null && plan.Id == this.CurrentTask.Id)
             {
                 Action act = delegate
                 {
@@ -221,7 +221,7 @@ namespace SEM.AutoBid.UI
         /// <param name="word"></param>
         private void AutoBidPool_WordCompleted(AutoBidTask plan, AutoBidKeyword word)
         {
-            if (plan.Id == this.CurrentTask.Id)
+            if (this.CurrentTask != null && plan.Id == this.CurrentTask.Id)
             {
                 Action act = delegate
                 {
@@ -239,7 +239,7 @@ namespace SEM.AutoBid.UI
 
         void GetRank_WordCompleted(int taskID, int count)
         {
-            if (taskID == this.CurrentTask.Id)
+            if (this.CurrentTask != null && taskID == this.CurrentTask.Id)
             {
                 Action act = delegate
                 {                    

@@ -28,8 +28,7 @@ namespace SEM.AutoBid.UI
         public bool GetSubmitEnable() { return true; }
 
         /// <summary>
-        /// Trimmed lines are saved to storage, but the in-memory task keeps the raw lines from the
-        /// text box, blank ones included, so the two can differ until the next load.
+        /// The trimmed lines are saved to storage and kept on the in-memory task alike.
         /// </summary>
         public bool Submit()
         {
@@ -39,7 +38,7 @@ namespace SEM.AutoBid.UI
             try
             {
                 TaskBll.Instance.UpdateTaskForbidKeywords(Task.Id, pureValidateLines.ToArray(), checkBoxForbidWordsEnable.Checked, checkBoxShowForbidWords.Checked, checkBoxShowForbidWordsRank.Checked);
-                Task.ForbidKeywords = textBoxForbidWords.Lines;
+                Task.ForbidKeywords = pureValidateLines.ToArray();
                 Task.IsForbidKeywordFilterEnabled = checkBoxForbidWordsEnable.Checked;
                 Task.IsShowForbidKeyword = checkBoxShowForbidWords.Checked;
                 Task.IsShowForbidKeywordRank = checkBoxShowForbidWordsRank.Checked;

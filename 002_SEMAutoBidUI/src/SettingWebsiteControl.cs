@@ -97,13 +97,13 @@ namespace SEM.AutoBid.UI
         }
 
         /// <summary>
-        /// Account.AccountDomains must not be null here, because string.Join would throw. A null
-        /// user domain list shows as an empty box.
+        /// A null account domain list shows as no main domain, and a null user domain list as an
+        /// empty box.
         /// </summary>
         void InitializeData()
         {
             labelAccount.Text = string.Format("当前账户：{0}", Account.Name);
-            labelMainDomain.Text = string.Format("当前主域名：{0}", string.Join(",", Account.AccountDomains));
+            labelMainDomain.Text = string.Format("当前主域名：{0}", string.Join(",", Account.AccountDomains ?? new string[] { }));
             textBoxAssignDomains.Text = string.Join(Environment.NewLine, Account.UserSettingDomain ?? new string[] { });
             checkBoxAssignDomainOnly.Checked = Account.IsSpecifiedDomains;
         }

@@ -138,10 +138,11 @@ namespace SEM.AutoBid.UI
             // reads the cookie that was checked here.
             var isCookieValid = CookieManager.EnsureCookie(SelectedAccount);    // 检测该账户的cookie是否有效
 
-            // The plan list is filled on a worker thread; the tree is only bound to planSource in
-            // the completion callback, so the control never reads the list while it is being
-            // filled. If the cookie check failed, the list stays empty and the tree shows no
-            // plans.
+            // The plans are read into a list of this load on a worker thread; only the completion
+            // callback of a load that was not cancelled copies them into planSource and binds the
+            // tree, so a stale load never touches planSource. If the cookie check failed, the
+            // list stays empty and the tree shows no plans.
+            var loadedPlans = new List<SyncPlanData>();
             planThread = CustomThread.Start("load plans", () =>
             {
                 if (!isCookieValid)
@@ -164,7 +165,7 @@ namespace SEM.AutoBid.UI
                         {
                             type = 1;
                         }
-                        planSource.Add(new SyncPlanData(plan, type));
+                        loadedPlans.Add(new SyncPlanData(plan, type));
                     }
                 }
 
@@ -176,6 +177,7 @@ namespace SEM.AutoBid.UI
                 {
                     if (arg.Exception == null)
                     {
+                        planSource.AddRange(loadedPlans);
                         treeListPlan.DataSource = planSource;
                         treeListPlan.RefreshDataSource();
                     }
@@ -239,8 +241,8 @@ namespace SEM.AutoBid.UI
             {
                 if (!isCookieValid)
                 {
-                    // With an invalid cookie, every requested plan is marked Failed, but no
-                    // exception is raised, so the completion callback still reports success.
+                    // With an invalid cookie, every requested plan is marked Failed, and the
+                    // completion callback reports the sync as failed.
                     plans.ForEach(p => p.Status = SyncPlanStatus.Failed);
                     return;
                 }
@@ -258,7 +260,7 @@ namespace SEM.AutoBid.UI
            {
                if (!arg.IsCancelled)
                {
-                   if (arg.Exception == null)
+                   if (arg.Exception == null && isCookieValid)
                    {
                        // The account Id is recorded only once, whether it was synced through plans
                        // or through the folder sync.
@@ -268,7 +270,7 @@ namespace SEM.AutoBid.UI
                    }
                    else
                    {
-                       LogHandlerService.DefaultLogger.WriteLog(arg.Exception);
+                       if (arg.Exception != null) LogHandlerService.DefaultLogger.WriteLog(arg.Exception);
                        XtraMessageBox.Show(this, "同步失败", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
                    }
                    SetButtonEnable(true);

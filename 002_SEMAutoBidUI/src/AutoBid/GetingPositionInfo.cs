@@ -87,16 +87,16 @@ namespace SEM.AutoBid.UI.AutoBid
 
                     return words;
                 }
-            }
-            // Reached when the preferred device's queue is empty; flipping the last device lets
-            // the next call try the other queue instead of waiting on the empty one forever.
-            if (lastPopDevice == BidDevice.PC)
-            {
-                lastPopDevice = BidDevice.Mobile;
-            }
-            else
-            {
-                lastPopDevice = BidDevice.PC;
+                // Reached when the preferred device's queue is empty; flipping the last device lets
+                // the next call try the other queue instead of waiting on the empty one forever.
+                if (lastPopDevice == BidDevice.PC)
+                {
+                    lastPopDevice = BidDevice.Mobile;
+                }
+                else
+                {
+                    lastPopDevice = BidDevice.PC;
+                }
             }
             // The device is a placeholder here; callers must check for the null result before
             // using it.

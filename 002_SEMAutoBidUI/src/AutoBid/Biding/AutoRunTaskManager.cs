@@ -92,7 +92,16 @@ namespace SEM.AutoBid.UI.AutoBid.Biding
                         }
                     }
                 }
-            }, arg => { });
+            }, arg =>
+            {
+                // A schedule handler that throws ends the loop; the error is logged and the loop
+                // started again, so scheduled runs go on for all tasks.
+                if (arg.Exception != null && !arg.IsCancelled)
+                {
+                    LogHandlerService.DefaultLogger.WriteLog(arg.Exception);
+                    RunAutoTask();
+                }
+            });
         }
 
         private static CustomThread autoRunThread;

@@ -137,7 +137,7 @@ namespace SEM.AutoBid.UI.AutoBid.Getting
                     if (item.Error == null)
                     {
                         // Only a null result or a result without a matched ad takes the no-show
-                        // branch below. The distribution lines after it read crawlResult directly.
+                        // branch below. The distribution lines after it need a result.
                         var crawlResult = CrawlerService.GetInstance().GetCrawlerResult(item);
                         if (crawlResult != null && crawlResult.AdPositionItem != null)
                         {
@@ -174,15 +174,15 @@ namespace SEM.AutoBid.UI.AutoBid.Getting
                             }
 
                         }
-                        if (device == BidDevice.PC || device == BidDevice.PCAndMobile)
+                        if (crawlResult != null && (device == BidDevice.PC || device == BidDevice.PCAndMobile))
                         {
                             // The PC distribution holds three counts in the order left, top,
                             // right. The mobile form holds two counts, top then right.
                             word.PcAdDistribution = new[] { crawlResult.LeftCount, crawlResult.TopCount, crawlResult.RightCount };
                         }
-                        if (device == BidDevice.Mobile || device == BidDevice.PCAndMobile)
+                        if (crawlResult != null && (device == BidDevice.Mobile || device == BidDevice.PCAndMobile))
                         {
-                            word.PcAdDistribution = new[] { crawlResult.TopCount, crawlResult.RightCount };
+                            word.MobiAdDistribution = new[] { crawlResult.TopCount, crawlResult.RightCount };
                         }
                     }
                     else
@@ -314,7 +314,7 @@ namespace SEM.AutoBid.UI.AutoBid.Getting
                         }
                         if (device == BidDevice.Mobile || device == BidDevice.PCAndMobile)
                         {
-                            word.PcAdDistribution = new[] { rankAd.TopCount, rankAd.RightCount };
+                            word.MobiAdDistribution = new[] { rankAd.TopCount, rankAd.RightCount };
                         }
                         #endregion
                     }

@@ -81,12 +81,13 @@ namespace SEM.AutoBid.UI.AutoBid.Logging
                         {
                             // When no handler is attached, screen logs are not popped and stay
                             // queued in LogInfo.
-                            if (logStringPopRefreshAction != null)
+                            var refreshAction = logStringPopRefreshAction;
+                            if (refreshAction != null)
                             {
                                 var list = info.PopLog();
                                 if (list != null && list.Any())
                                 {
-                                    logStringPopRefreshAction(info.Task, list);
+                                    refreshAction(info.Task, list);
                                 }
                             }
                         });
@@ -196,9 +197,10 @@ namespace SEM.AutoBid.UI.AutoBid.Logging
                 var logs = info.PopLog();
                 if (logs != null && logs.Any())
                 {
-                    if (logStringPopRefreshAction != null)
+                    var refreshAction = logStringPopRefreshAction;
+                    if (refreshAction != null)
                     {
-                        logStringPopRefreshAction(task, logs);
+                        refreshAction(task, logs);
                     }
                 }
                 logs = info.PopLogToSave();
