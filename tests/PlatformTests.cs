@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using SEM.Ajax.Supplier;
 using SEM.Autobid.Common;
 using SEM.Autobid.Common.KeywordModel;
@@ -50,6 +51,24 @@ namespace SEM.AutoBid.Tests
             Assert.Equal(2.5f, words[4001].Price);
             Assert.Equal(WordMatchType.PhraseCore, words[4002].MatchType);
             Assert.Equal(new long[] { 4001, 4003 }, bll.GetMonitorFolders(10001).Single().KeywordIds);
+        }
+
+        [Fact]
+        public void PlanDownloadWaitsForItsOwnWorkersWhileAnotherDownloadRuns()
+        {
+            var cookie = standIn.SignIn("standin-user");
+            var entered = new ManualResetEvent(false);
+            var gate = new ManualResetEvent(false);
+            var first = new Thread(() => SyncMaterial.Default.DownloadBaiduSemMaterial(false, 10001, cookie, new List<long> { 2001 },
+                PerformanceTimeRange.LastMonth, p => { entered.Set(); gate.WaitOne(); }, null));
+            first.Start();
+            Assert.True(entered.WaitOne(10000));
+            SyncMaterial.Default.DownloadBaiduSemMaterial(false, 10001, cookie, new List<long> { 2002 }, PerformanceTimeRange.LastMonth, null, null);
+
+            // The first download's worker is still held in its callback, so its call must not have returned.
+            Assert.False(first.Join(1500));
+            gate.Set();
+            first.Join();
         }
 
         [Fact]

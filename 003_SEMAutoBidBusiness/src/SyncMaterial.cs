@@ -32,9 +32,6 @@ namespace SEM.AutoBid.Business
             return list;
         }
 
-        //线程事件
-        readonly ManualResetEvent[] _downloadHandles = new ManualResetEvent[10];
-
         /// <summary>
         /// 下载计划物料
         /// </summary>
@@ -57,12 +54,15 @@ namespace SEM.AutoBid.Business
                 }
 
                 //清空记录的线程数
+                // Each call has its own handles, end flags and threads, so two calls on the shared
+                // instance do not end each other's wait.
+                ManualResetEvent[] downloadHandles = new ManualResetEvent[10];//线程事件
+                bool[] isDownloadEnd = new bool[10];//线程结束
+                List<Thread> dowloadhreadList = new List<Thread>();// 线程组
                 for (int id = 0; id < 10; id++)
                 {
-                    // Reset all ten handles and end flags, because the arrays are instance fields
-                    // reused by every call on the shared instance.
-                    _downloadHandles[id] = new ManualResetEvent(false);
-                    _isDownloadEnd[id] = false;
+                    downloadHandles[id] = new ManualResetEvent(false);
+                    isDownloadEnd[id] = false;
                 }
 
                 //开辟10个线程
@@ -151,22 +151,25 @@ namespace SEM.AutoBid.Business
                             {
                                 // Runs even if the loop throws, so the wait loop below cannot spin
                                 // forever on a dead worker.
-                                _downloadHandles[(int)presentId].Set();
-                                _isDownloadEnd[(int)presentId] = true;
+                                downloadHandles[(int)presentId].Set();
+                                isDownloadEnd[(int)presentId] = true;
                             }
                         });
                     }
                     Thread presentThread = new Thread(start);
                     presentThread.IsBackground = true;
-                    // Threads are added to an instance list that is never cleared, so it grows by
-                    // ten on each call.
-                    _dowloadhreadList.Add(presentThread);
+                    dowloadhreadList.Add(presentThread);
                     presentThread.Start(id);
                 }
                 // Poll once a second until all ten workers have marked their slot as ended.
-                while (_isDownloadEnd.Any(d => !d))
+                while (isDownloadEnd.Any(d => !d))
                 {
                     Thread.Sleep(1000);
+                }
+                // Every worker has set its handle before marking its slot, so none is used again.
+                foreach (ManualResetEvent handle in downloadHandles)
+                {
+                    handle.Dispose();
                 }
 
                 // Only a full-account sync may delete local plans, since a partial id list would
@@ -187,8 +190,6 @@ namespace SEM.AutoBid.Business
         #region 线程
 
         readonly object _downloadLockObj = new object();//线程锁
-        readonly List<Thread> _dowloadhreadList = new List<Thread>();// 线程组
-        readonly bool[] _isDownloadEnd = new bool[10];//线程结束
         #endregion
 
         //获取并保存监控文件夹
