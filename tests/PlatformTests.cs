@@ -72,6 +72,18 @@ namespace SEM.AutoBid.Tests
         }
 
         [Fact]
+        public void SyncAutoBidInfoKeepsAProvinceTaskOnAPlanTargetingOneOfItsCities()
+        {
+            var task = new AutoBidTask { Id = 2, AccountId = 10002, BidDevice = BidDevice.PC, RegionParentApiId = 4000 };
+            var words = new[] { Word(4101, 2101, 3101) };
+
+            Assert.True(TaskBll.Instance.SyncAutoBidInfo(Account(10002, "question-user"), task, words, standIn.SignIn("question-user"), false));
+
+            Assert.Equal(AutoBidKeywordStatus.Normal, words[0].BidData.Status);
+            Assert.Equal(4000, task.RegionParentApiId);
+        }
+
+        [Fact]
         public void SyncAutoBidInfoMarksPausedPlanAndDeletedKeywordAndRefreshesPrices()
         {
             var cookie = standIn.SignIn("standin-user");

@@ -156,7 +156,6 @@ namespace SEM.AutoBid.Business
                                 if (Array.IndexOf(keyValuePair.Value, task.RegionParentApiId.ToString()) == -1)
                                 {
                                     //未找到一级地域
-                                    task.RegionParentApiId = 0;
 
                                     var parentRegion = CommonCenter.GetSEMRegionByApiId(task.RegionParentApiId);
                                     if (parentRegion.Children == null || !keyValuePair.Value.Any(v => parentRegion.Children.Any(child => child.ApiId.ToString().Equals(v))))
