@@ -108,13 +108,18 @@ namespace SEM.AutoBid.Business
                 //解析响应
                 var reader = new StreamReader(resStream, Encoding.GetEncoding("utf-8"));
 
-                string content = reader.ReadToEnd();
-
-                //释放链接资源
-                reader.Close();
-                // These Close calls are skipped if ReadToEnd throws, leaving the response open.
-                resStream.Close();
-                response.Close();
+                string content;
+                try
+                {
+                    content = reader.ReadToEnd();
+                }
+                finally
+                {
+                    //释放链接资源
+                    reader.Close();
+                    resStream.Close();
+                    response.Close();
+                }
 
                 return content;
             }
