@@ -41,5 +41,12 @@ namespace SEM.AutoBid.Tests
             Assert.Equal(new[] { false, true }, cancelled.OrderBy(c => c));
             Assert.True(cleanedUp);
         }
+
+        [Fact]
+        public void DisposingTwiceDoesNothingTheSecondTime()
+        {
+            using (var service = new CustomThreadService())
+                service.Dispose();
+        }
     }
 }

@@ -359,7 +359,7 @@ namespace SEM.CrawlerComm
         /// <summary>
         /// 模拟移动端UserAgent
         /// </summary>
-        public static string LocalCrawlerMobileUserAgent = "Mozilla/5.0\u00A0(Windows\u00A0NT\u00A05.1;\u00A0rv:21.0)\u00A0Gecko/20100101\u00A0Firefox/21.0";
+        public static string LocalCrawlerMobileUserAgent = @"Mozilla/5.0 (Linux; U; Android 4.4.2; zh-cn; SM-G9006V Build/KOT49H) AppleWebKit/537.36 (KHTML, like Gecko) Version/4.0 Mobile Safari/537.36";
 
         /// <summary>
         /// 模拟iPhone  UserAgent

@@ -94,7 +94,7 @@ namespace SEM.CrawlerComm
         /// <param name="disposing"></param>
         protected virtual void Dispose(bool disposing)
         {
-            if (disposing)
+            if (disposing && _internalLocker != null)
             {
                 lock (Locker)
                 {
