@@ -161,7 +161,13 @@ namespace SEM.WebAutoLogin
                 using (var stream = response.GetResponseStream())
                 {
                     if (stream != null)
-                        result = Image.FromStream(stream);
+                    {
+                        // The image keeps reading its stream, so it gets a copy that stays open
+                        // after the response is closed.
+                        var copy = new MemoryStream();
+                        stream.CopyTo(copy);
+                        result = Image.FromStream(copy);
+                    }
                 }
             }
             catch (TimeoutException ex)
@@ -195,9 +201,9 @@ namespace SEM.WebAutoLogin
                 if (response != null) response.Close();
             }
 
-            // Any path that yields no image ends in GetSecurityCodeFailed with 30003. This also
-            // replaces the more specific timeout status and code set in the catch blocks above.
-            if (result == null)
+            // A path that yields no image and set no error above ends in GetSecurityCodeFailed
+            // with 30003.
+            if (result == null && Error == null)
             {
                 LoginResult = WebLoginStatus.GetSecurityCodeFailed;
                 Error = new CrawlException("30003", ErrorTips.ErrorVCodeException);
@@ -348,9 +354,8 @@ namespace SEM.WebAutoLogin
                                 var status = -1;
                                 // Only status 0 means the answer was accepted, and the walk then
                                 // carries on to QuestionFromUrl. Any other number, or a value that
-                                // does not parse, ends the walk with error 30011. If the status
-                                // regex finds nothing at all, no branch sets the state, and the
-                                // loop fetches the same URL again.
+                                // does not parse, ends the walk with error 30011, as does a
+                                // reply in which the status regex finds nothing at all.
                                 if (int.TryParse(ScValidateStatusRegex.Match(result).Groups["value"].Value, out status))
                                 {
                                     switch (status)
@@ -384,6 +389,12 @@ namespace SEM.WebAutoLogin
                                     step.State = LoginState.End;
                                     LoginResult = WebLoginStatus.PasswordProtectionValidationFails;
                                 }
+                            }
+                            else
+                            {
+                                LoginResult = WebLoginStatus.PasswordProtectionValidationFails;
+                                Error = new CrawlException("30011", ErrorTips.ErrorScQuestionFails);
+                                step.State = LoginState.End;
                             }
                         }
                         else if (MobileController.All(i => step.CurrentUrl.ToLower().Contains(i.ToLower())))
