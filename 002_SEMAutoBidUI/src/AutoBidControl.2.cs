@@ -94,6 +94,17 @@ namespace SEM.AutoBid.UI
             }
         }
 
+        /// <summary>
+        /// Whether the task with this id is the one on screen; false while no task is selected.
+        /// CurrentTask is read once, because the engine and log handlers call this off the UI
+        /// thread while the focus may change.
+        /// </summary>
+        private bool IsCurrentTask(int taskId)
+        {
+            AutoBidTask currentTask = this.CurrentTask;
+            return currentTask != null && currentTask.Id == taskId;
+        }
+
         public AutoBidControl()
         {
             this.InitializeComponent();

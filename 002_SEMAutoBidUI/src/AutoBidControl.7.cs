@@ -565,7 +565,7 @@ namespace SEM.AutoBid.UI
             AppendLog(obj, string.Format("[{0}]获取排名结束。", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")));
             // Completion can be raised for a task other than the one on screen. The log line is
             // still written, but the grid is refreshed only for the current task.
-            if (this.CurrentTask != null && obj.Id == this.CurrentTask.Id)
+            if (this.IsCurrentTask(obj.Id))
             {
                 gridViewWords.RefreshData();
             }
@@ -622,7 +622,7 @@ namespace SEM.AutoBid.UI
 
             // The grid is touched only if the chunk belongs to the task on screen. The refresh
             // goes through RunInvokeAction so that it runs against this control.
-            if (this.CurrentTask != null && task.Id == this.CurrentTask.Id)
+            if (this.IsCurrentTask(task.Id))
             {
                 Action action = new Action(() =>
                     {

@@ -165,7 +165,7 @@ namespace SEM.AutoBid.UI
             {
                 // The grid and panels are rebuilt only for the task on screen. For any other task
                 // only the tree is redrawn.
-                if (CurrentTask != null && plan.Id == CurrentTask.Id)
+                if (IsCurrentTask(plan.Id))
                 {
                     this.gridViewWords.RefreshData();
                     OnTaskStatusChanged(plan);
@@ -197,7 +197,7 @@ namespace SEM.AutoBid.UI
         {
             // Price changes are redrawn only when the config option is on and the word belongs to
             // the task on screen.
-            if (CommonConfigManager.InternalConfig.IsShowPriceChangeOnGrid && this.CurrentTask != null && plan.Id == this.CurrentTask.Id)
+            if (CommonConfigManager.InternalConfig.IsShowPriceChangeOnGrid && this.IsCurrentTask(plan.Id))
             {
                 Action act = delegate
                 {
@@ -221,7 +221,7 @@ namespace SEM.AutoBid.UI
         /// <param name="word"></param>
         private void AutoBidPool_WordCompleted(AutoBidTask plan, AutoBidKeyword word)
         {
-            if (this.CurrentTask != null && plan.Id == this.CurrentTask.Id)
+            if (this.IsCurrentTask(plan.Id))
             {
                 Action act = delegate
                 {
@@ -239,7 +239,7 @@ namespace SEM.AutoBid.UI
 
         void GetRank_WordCompleted(int taskID, int count)
         {
-            if (this.CurrentTask != null && taskID == this.CurrentTask.Id)
+            if (this.IsCurrentTask(taskID))
             {
                 Action act = delegate
                 {                    

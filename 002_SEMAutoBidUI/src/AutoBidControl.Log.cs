@@ -57,7 +57,7 @@ namespace SEM.AutoBid.UI
 
                 // The editor shows only the current task, and the refresh runs outside the lock;
                 // RefreshLogEditor takes the lock itself.
-                if (CurrentTask != null && CurrentTask.Id == task.Id)
+                if (IsCurrentTask(task.Id))
                 {
                     RefreshLogEditor(task);
                 }
@@ -80,7 +80,7 @@ namespace SEM.AutoBid.UI
                         dicTaskLogs[task.Id] = new List<string>();
                     }
 
-                    if (CurrentTask != null && task.Id == CurrentTask.Id)
+                    if (IsCurrentTask(task.Id))
                     {
                         CommonCenter.RunInvokeAction(() =>
                         {
