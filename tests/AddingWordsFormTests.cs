@@ -26,7 +26,7 @@ namespace SEM.AutoBid.Tests
             if (Directory.Exists(folder)) Directory.Delete(folder, true);
         }
 
-        [Fact]
+        [WindowFact]
         public void ImportedRowsPickTheKeywordsWhosePlanUnitAndNameMatch()
         {
             var sync = DataAccessFactory.GetISyncMaterialDal();

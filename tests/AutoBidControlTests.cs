@@ -120,7 +120,7 @@ namespace SEM.AutoBid.Tests
             return TaskBll.Instance.GetTaskKeyword(control.CurrentTask, AccountId).Select(w => w.KeywordId).OrderBy(id => id);
         }
 
-        [Fact]
+        [WindowFact]
         public void WordsPastTheTaskLimitAreAddedOnlyUpToTheLimitWhenTheUserAgrees()
         {
             Load();
@@ -146,7 +146,7 @@ namespace SEM.AutoBid.Tests
             Assert.Equal(new long[] { 1001, 1003 }, StoredWords());
         }
 
-        [Fact]
+        [WindowFact]
         public void RemovingDuplicatesKeepsTheWordWithTheHighestValue()
         {
             Load();
@@ -160,7 +160,7 @@ namespace SEM.AutoBid.Tests
             Assert.Equal(new long[] { 1002, 1004 }, StoredWords());
         }
 
-        [Fact]
+        [WindowFact]
         public void TickingAUnitChecksItAndLeavesItsPlanAccountAndSharedFolderPartlyChecked()
         {
             Load();
@@ -176,7 +176,7 @@ namespace SEM.AutoBid.Tests
                 new[] { rose.CheckState, lily.CheckState, plan.CheckState, account.CheckState, folderNode.CheckState, folderRoot.CheckState });
         }
 
-        [Fact]
+        [WindowFact]
         public void RankChunksAreSavedWithEachDevicesOwnPositionTypeAndDistribution()
         {
             Load();
@@ -199,7 +199,7 @@ namespace SEM.AutoBid.Tests
             Assert.Equal(new[] { 3, 2, 2 }, stored.PcAdDistribution);
         }
 
-        [Fact]
+        [WindowFact]
         public void SyncingTaskWordsWithoutASignedInAccountReportsAFailure()
         {
             Load();
@@ -226,7 +226,7 @@ namespace SEM.AutoBid.Tests
             Assert.Equal(new[] { "同步失败" }, captions);
         }
 
-        [Fact]
+        [WindowFact]
         public void AWrongPasswordForAnAccountWithoutCookieGivesNoTokenAndCanBeAskedAgain()
         {
             Load();
@@ -235,7 +235,7 @@ namespace SEM.AutoBid.Tests
             Assert.Empty((List<long>)typeof(AutoBidControl).GetField("WaitingLoginAccountIds", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null));
         }
 
-        [Fact]
+        [WindowFact]
         public void TaskWordsAreReadFromStorageOnceAndAgainAfterAReset()
         {
             var task = TaskBll.Instance.SaveTask(new AutoBidTask { AccountId = AccountId, Name = "计划任务" });

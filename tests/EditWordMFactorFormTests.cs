@@ -7,7 +7,7 @@ namespace SEM.AutoBid.Tests
 {
     public class EditWordMFactorFormTests
     {
-        [Fact]
+        [WindowFact]
         public void OkIsRefusedForAFactorOutsideZeroPointOneToTen()
         {
             using (var form = new EditWordMFactorForm("鲜花计划"))

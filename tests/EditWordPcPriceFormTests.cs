@@ -12,7 +12,7 @@ namespace SEM.AutoBid.Tests
             return (T)form.Controls.Find(name, true)[0];
         }
 
-        [Fact]
+        [WindowFact]
         public void NewPriceFollowsTheCheckedModeItsUnitAndLimits()
         {
             using (var form = new EditWordPcPriceForm())
@@ -41,7 +41,7 @@ namespace SEM.AutoBid.Tests
             }
         }
 
-        [Fact]
+        [WindowFact]
         public void OkIsDisabledWhileTheActiveModeHasNoPositiveAmount()
         {
             using (var form = new EditWordPcPriceForm())

@@ -8,7 +8,7 @@ namespace SEM.AutoBid.Tests
 {
     public class SettingsTests
     {
-        [Fact]
+        [WindowFact]
         public void DomainPanelOpensForAnAccountWithoutDomains()
         {
             using (var panel = new SettingWebsiteControl { Account = new SEMAccountData { ID = 1, Name = "user" }, Task = new AutoBidTask() })
