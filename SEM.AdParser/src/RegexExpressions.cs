@@ -39,19 +39,19 @@ namespace SEM.AdParser
         /// <summary>
         /// 去掉脚本
         /// </summary>
-        public static readonly Regex RegexStringWasher1 = new Regex(@"<script[^>]*>.*?</script>", Options | RegexOptions.IgnoreCase);
+        public static readonly Regex RegexScriptWasher = new Regex(@"<script[^>]*>.*?</script>", Options | RegexOptions.IgnoreCase);
         /// <summary>
         /// 去掉样式
         /// </summary>
-        public static readonly Regex RegexStringWasher2 = new Regex(@"<style[^>]*>.*?</style>", Options | RegexOptions.IgnoreCase);
+        public static readonly Regex RegexStyleWasher = new Regex(@"<style[^>]*>.*?</style>", Options | RegexOptions.IgnoreCase);
         /// <summary>
         /// 去掉注释
         /// </summary>
-        public static readonly Regex RegexStringWasher3 = new Regex(@"<!--.*?-->", Options);
+        public static readonly Regex RegexCommentWasher = new Regex(@"<!--.*?-->", Options);
         /// <summary>
         /// 标签之间的空白，替换为&gt;&lt;
         /// </summary>
-        public static readonly Regex RegexStringWasher4 = new Regex(@">\s+<", Options);
+        public static readonly Regex RegexTagSpaceWasher = new Regex(@">\s+<", Options);
 
         private static Regex Create(string pattern)
         {

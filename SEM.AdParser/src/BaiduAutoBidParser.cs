@@ -26,7 +26,7 @@ namespace SEM.AdParser
             List<AdTypeParseRule> parseRules = new List<AdTypeParseRule>();
 
             // left ad parse rule
-            AdTypeParseRule parasAdParseRule =
+            AdTypeParseRule leftAdParseRule =
                 new AdTypeParseRule
                     {
                         AdType = PositionType.BaiduLeft.ToString(),
@@ -41,7 +41,7 @@ namespace SEM.AdParser
                     };
             // AdType must be a PositionType name, because ParseAd turns it back into the enum with
             // Enum.Parse.
-            parseRules.Add(parasAdParseRule);
+            parseRules.Add(leftAdParseRule);
 
             AdTypeParseRule topAdParseRule =
                 new AdTypeParseRule
@@ -98,20 +98,18 @@ namespace SEM.AdParser
         /// </summary>
         protected override string StringWasher(string input)
         {
-            string washedField = string.Empty;
+            string washedField =
+                RegexExpressions.RegexScriptWasher.Replace(input,"");
 
             washedField =
-                RegexExpressions.RegexStringWasher1.Replace(input,"");
+                RegexExpressions.RegexStyleWasher.Replace(washedField , "");
 
             washedField =
-                RegexExpressions.RegexStringWasher2.Replace(washedField , "");
-
-            washedField =
-            RegexExpressions.RegexStringWasher3.Replace(washedField, "");
+            RegexExpressions.RegexCommentWasher.Replace(washedField, "");
 
             // replace the matches with ><
             washedField =
-                RegexExpressions.RegexStringWasher4.Replace(washedField, "><");
+                RegexExpressions.RegexTagSpaceWasher.Replace(washedField, "><");
 
             return washedField;
         }
@@ -127,7 +125,7 @@ namespace SEM.AdParser
             ParserResult result = new ParserResult();
             
             // extract the search keywords from the page title
-            result.Keyword = _parserUtils.GetSearchKeyword(html).Replace(BaiduTitleR, string.Empty).Trim();
+            result.Keyword = _parserUtils.GetSearchKeyword(html).Replace(BaiduTitleSuffix, string.Empty).Trim();
 
             // the search engine type is baidu 
             result.SearchEngineType = SEM.CrawlerComm.SearchEngineType.Baidu;

@@ -8,7 +8,7 @@ namespace SEM.AdParser
         /// <summary>
         /// 百度搜索结果页标题的后缀，解析关键词时去掉
         /// </summary>
-        protected const string BaiduTitleR = "_百度搜索";
+        protected const string BaiduTitleSuffix = "_百度搜索";
 
         /// <summary>
         /// 清洗HTML，使广告表达式可以匹配
