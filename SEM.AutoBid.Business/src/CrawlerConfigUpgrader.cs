@@ -16,12 +16,12 @@ namespace SEM.AutoBid.Business
     /// </summary>
     public class CrawlerConfigUpgrader
     {
-        private const string RefererUrlFormat = "http://app.crawler-config.example/autobid/crawler/config";
+        private const string DefaultConfigUrl = "http://app.crawler-config.example/autobid/crawler/config";
 
         /// <summary>
         /// 配置地址：App.config 的 CrawlerConfigUrl 设置了就用它，否则用内置地址
         /// </summary>
-        public static string ConfigUrl = ConfigurationManager.AppSettings["CrawlerConfigUrl"] ?? RefererUrlFormat;
+        public static string ConfigUrl = ConfigurationManager.AppSettings["CrawlerConfigUrl"] ?? DefaultConfigUrl;
 
         private static readonly CrawlerConfigUpgrader DefalutInstance = new CrawlerConfigUpgrader();
 
