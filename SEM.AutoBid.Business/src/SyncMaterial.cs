@@ -28,8 +28,7 @@ namespace SEM.AutoBid.Business
         //获取所有计划
         public List<PlanEntity> GetAllPlan(long accountId, string cookie, PerformanceTimeRange timeRange)
         {
-            List<PlanEntity> list = AjaxServiceFactory.GetIAjaxService().GetAllPlans(accountId, cookie, timeRange);
-            return list;
+            return AjaxServiceFactory.GetIAjaxService().GetAllPlans(accountId, cookie, timeRange);
         }
 
         /// <summary>
