@@ -338,7 +338,7 @@ namespace SEM.AutoBid.Business
         public void SyncAccountData(SEMAccountData account)
         {
             //更新账户数据
-            BaiduTuiguangApiService ss = new BaiduTuiguangApiService(new ApiAuthHeader
+            BaiduTuiguangApiService apiService = new BaiduTuiguangApiService(new ApiAuthHeader
             {
                 UserName = account.Name,
                 Password = account.Password,
@@ -359,7 +359,7 @@ namespace SEM.AutoBid.Business
                     // The lock is released before the 3 second sleep.
                     lock (SyncAccountLocker)
                     {
-                        accountInfoDetailEntity = ss.GetAccountInfo();
+                        accountInfoDetailEntity = apiService.GetAccountInfo();
                     }
                 }
                 catch (Exception ex)
@@ -433,14 +433,14 @@ namespace SEM.AutoBid.Business
                 if (errDictionary.Any())
                 {
                     //更新价格
-                    BaiduTuiguangApiService ss = new BaiduTuiguangApiService(new ApiAuthHeader
+                    BaiduTuiguangApiService apiService = new BaiduTuiguangApiService(new ApiAuthHeader
                     {
                         UserName = account.Name,
                         Password = account.Password,
                         Token = account.Token
                     });
 
-                    BaiduApiKeywordService.KeywordType[] results = ss.UpdateKeywordPrice(keyworPriceDictionary.Where(p=>errDictionary.ContainsKey(p.Key)).ToDictionary(p=>p.Key,p=>p.Value));
+                    BaiduApiKeywordService.KeywordType[] results = apiService.UpdateKeywordPrice(keyworPriceDictionary.Where(p=>errDictionary.ContainsKey(p.Key)).ToDictionary(p=>p.Key,p=>p.Value));
                     foreach (var keywordType in results)
                     {
                         // Add throws if the first call already returned a status for the same ID.
@@ -482,14 +482,14 @@ namespace SEM.AutoBid.Business
                 LogHandlerService.DefaultLogger.WriteLog(ex);
 
                 //如果失败使用API进行更新
-                BaiduTuiguangApiPlanService ss = new BaiduTuiguangApiPlanService(new ApiAuthHeader()
+                BaiduTuiguangApiPlanService planService = new BaiduTuiguangApiPlanService(new ApiAuthHeader()
                 {
                     UserName = account.Name,
                     Password = account.Password,
                     Token = account.Token
                 });
 
-                ss.UplodateMPriceFactor(planId, mPriceFactor);
+                planService.UplodateMPriceFactor(planId, mPriceFactor);
             }
         }
 
@@ -513,13 +513,13 @@ namespace SEM.AutoBid.Business
                 LogHandlerService.DefaultLogger.WriteLog(ex);
 
                 //如果失败使用API方式
-                BaiduTuiguangApiService ss = new BaiduTuiguangApiService(new ApiAuthHeader()
+                BaiduTuiguangApiService apiService = new BaiduTuiguangApiService(new ApiAuthHeader()
                 {
                     UserName = account.Name,
                     Password = account.Password,
                     Token = account.Token
                 });
-                ss.UpdateKeywordMatchType(keywordIds, matchType);
+                apiService.UpdateKeywordMatchType(keywordIds, matchType);
             }
         }
 
@@ -534,7 +534,7 @@ namespace SEM.AutoBid.Business
         {
             try
             {
-                BaiduTuiguangApiService ss =
+                BaiduTuiguangApiService apiService =
                 new BaiduTuiguangApiService(new ApiAuthHeader()
                 {
                     UserName = account.Name,
@@ -543,7 +543,7 @@ namespace SEM.AutoBid.Business
                 });
                 // Pause state always goes through the official API, because this method takes no
                 // cookie. True is returned only when no exception is thrown.
-                ss.UpdateKeywordPauseStatus(keywordIds, isPause);
+                apiService.UpdateKeywordPauseStatus(keywordIds, isPause);
                 return true;
             }
             catch (Exception ex)
