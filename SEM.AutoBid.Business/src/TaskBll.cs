@@ -216,16 +216,16 @@ namespace SEM.AutoBid.Business
                         }
                         if (keywordInfo.ContainsKey(autoBidKeyword.KeywordId))
                         {
-                            var key = keywordInfo[autoBidKeyword.KeywordId];
+                            var keywordValues = keywordInfo[autoBidKeyword.KeywordId];
                             // Only review and rejection states mark a keyword as an exception.
                             // Every other status, including paused keywords, stays bid-able.
-                            switch ((WordStatus)Convert.ToInt32(key[1]))
+                            switch ((WordStatus)Convert.ToInt32(keywordValues[1]))
                             {
                                 case WordStatus.NotPassed:
                                 case WordStatus.Refused:
                                 case WordStatus.PendingReview:
                                 case WordStatus.CensorPending: autoBidKeyword.BidData.Status = AutoBidKeywordStatus.Exception;
-                                    ErrorCodeHelper.GetKeywordErrorInfo((WordStatus)Convert.ToInt32(key[1]), ref detailInfoCode, ref errorMessage);
+                                    ErrorCodeHelper.GetKeywordErrorInfo((WordStatus)Convert.ToInt32(keywordValues[1]), ref detailInfoCode, ref errorMessage);
                                     autoBidKeyword.BidData.DetailInfoCode = detailInfoCode;
                                     autoBidKeyword.BidData.DetailInfoMsg = errorMessage;
                                     break;
@@ -236,10 +236,10 @@ namespace SEM.AutoBid.Business
                             // status, [2] pause flag where 1 means paused, [3] match type. These
                             // fields are refreshed even when the status above marks the keyword as
                             // an exception.
-                            autoBidKeyword.Keyword.Price = key[0];
-                            autoBidKeyword.Keyword.Status = (WordStatus)Convert.ToInt32(key[1]);
-                            autoBidKeyword.Keyword.Pause = Convert.ToInt32(key[2]) == 1;
-                            autoBidKeyword.Keyword.MatchType = (WordMatchType)Convert.ToInt32(key[3]);
+                            autoBidKeyword.Keyword.Price = keywordValues[0];
+                            autoBidKeyword.Keyword.Status = (WordStatus)Convert.ToInt32(keywordValues[1]);
+                            autoBidKeyword.Keyword.Pause = Convert.ToInt32(keywordValues[2]) == 1;
+                            autoBidKeyword.Keyword.MatchType = (WordMatchType)Convert.ToInt32(keywordValues[3]);
                         }
 
                         if (invalidAreaPlanIds.Contains(autoBidKeyword.Keyword.PlanID))
