@@ -40,17 +40,16 @@ namespace SEM.AutoBid.Business
         /// <returns>planIds及状态组成的字典 Key-计划ID Val-计划状态</returns>
         public IDictionary<long, PlanStatus> GetPlanStatus(string cookie, IList<long> planIds)
         {
-            var tmpResult = new Dictionary<long, PlanStatus>();
+            var result = new Dictionary<long, PlanStatus>();
             try
             {
                 // The service values are cast straight to PlanStatus, so the numbers it returns
                 // must match the enum's values.
-                var dic = AjaxServiceFactory.GetIAjaxService().GetPlanStatus(cookie, planIds).ToDictionary(p => p.Key, p => p.Value);
-                foreach (var pair in dic)
+                foreach (var pair in AjaxServiceFactory.GetIAjaxService().GetPlanStatus(cookie, planIds).ToDictionary(p => p.Key, p => p.Value))
                 {
-                    tmpResult.Add(pair.Key, ((PlanStatus)pair.Value));
+                    result.Add(pair.Key, ((PlanStatus)pair.Value));
                 }
-                return tmpResult;
+                return result;
             }
             catch (Exception)
             {
