@@ -96,7 +96,7 @@ namespace SEM.AutoBid.Business
                 IDictionary<long, float[]> unitInfo = new Dictionary<long, float[]>();
                 IDictionary<long, float[]> keywordInfo = new Dictionary<long, float[]>();
 
-                IDictionary<long, string[]> negateWordDic = new Dictionary<long, string[]>();
+                IDictionary<long, string[]> planRegions = new Dictionary<long, string[]>();
                 // Plan and unit IDs repeat across keywords and are de-duplicated when passed on.
                 // Keyword IDs are sent as they are.
                 var planIds = autoBidKeywords.Select(p => p.Keyword.PlanID).ToArray();
@@ -113,7 +113,7 @@ namespace SEM.AutoBid.Business
                     IDictionary<string, IEnumerable<long>> invalidIds = AjaxServiceFactory.GetIAjaxService().SyncAutoBidInfo(cookie,
                         planIds.Distinct().ToArray(),
                         unitIds.Distinct().ToArray(),
-                        keywordIds,ref planInfo,ref unitInfo,ref keywordInfo,ref negateWordDic);
+                        keywordIds,ref planInfo,ref unitInfo,ref keywordInfo,ref planRegions);
 
                     IEnumerable<long> invalidPlanIds;
                     // Any of the three lists may be missing, which leaves the variable null. Every
@@ -127,7 +127,7 @@ namespace SEM.AutoBid.Business
                     //推广地域
                     if (task.RegionParentApiId != SEMRegion.CurrentRegion.ApiId)
                     {
-                        foreach (var keyValuePair in negateWordDic)
+                        foreach (var keyValuePair in planRegions)
                         {
                             //计划没有设置【推广地域】，按账户推广地域判断
                             if (keyValuePair.Value == null)
