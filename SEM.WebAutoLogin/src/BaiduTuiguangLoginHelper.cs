@@ -173,7 +173,7 @@ namespace SEM.WebAutoLogin
             catch (TimeoutException ex)
             {
                 LoginResult = WebLoginStatus.GetSecurityCodeTimeOut;
-                Error = new CrawlException("30002", ErrorTips.ErrorVCodeTimeOut, ex);
+                Error = new CrawlException(ErrorCode.Login.GetVCodeTimeOutError, ErrorTips.ErrorVCodeTimeOut, ex);
             }
             catch (WebException ex)
             {
@@ -181,20 +181,20 @@ namespace SEM.WebAutoLogin
                 if (status == WebExceptionStatus.Timeout)
                 {
                     LoginResult = WebLoginStatus.GetSecurityCodeTimeOut;
-                    Error = new CrawlException("30002", ErrorTips.ErrorVCodeTimeOut, ex);
+                    Error = new CrawlException(ErrorCode.Login.GetVCodeTimeOutError, ErrorTips.ErrorVCodeTimeOut, ex);
                 }
 
                 else
                 {
                     LoginResult = WebLoginStatus.GetSecurityCodeFailed;
-                    Error = new CrawlException("30004", ErrorTips.ErrorVCodeException, ex);
+                    Error = new CrawlException(ErrorCode.Login.GetVCodeExceptionError, ErrorTips.ErrorVCodeException, ex);
                 }
 
             }
             catch (Exception ex)
             {
                 LoginResult = WebLoginStatus.GetSecurityCodeFailed;
-                Error = new CrawlException("30004", ErrorTips.ErrorVCodeException, ex);
+                Error = new CrawlException(ErrorCode.Login.GetVCodeExceptionError, ErrorTips.ErrorVCodeException, ex);
             }
             finally
             {
@@ -206,7 +206,7 @@ namespace SEM.WebAutoLogin
             if (result == null && Error == null)
             {
                 LoginResult = WebLoginStatus.GetSecurityCodeFailed;
-                Error = new CrawlException("30003", ErrorTips.ErrorVCodeException);
+                Error = new CrawlException(ErrorCode.Login.GetVCodeFailsError, ErrorTips.ErrorVCodeException);
             }
 
             return result;
@@ -301,7 +301,7 @@ namespace SEM.WebAutoLogin
                     {
                         //最后跳转定制报错
                         step.State = LoginState.Exception;
-                        Error = new CrawlException("30006", CustomerMessage);
+                        Error = new CrawlException(ErrorCode.Login.LoginFailsError, CustomerMessage);
                     }
                     else
                         if (LoginErrorController.Any(i => step.CurrentUrl.ToLower().Contains(i.ToLower())))
@@ -324,11 +324,11 @@ namespace SEM.WebAutoLogin
                                 // or password error gets 30008. Any other text falls back to the
                                 // generic 30006.
                                 if (errorMsg.Contains(ErrorTips.ErrorLoginCode))
-                                    Error = new CrawlException("30007", errorMsg);
+                                    Error = new CrawlException(ErrorCode.Login.LoginCodeFailsError, errorMsg);
                                 else if (errorMsg.Contains(ErrorTips.ErrorLoginUserName) || errorMsg.Contains(ErrorTips.ErrorLoginPsw))
-                                    Error = new CrawlException("30008", errorMsg);
+                                    Error = new CrawlException(ErrorCode.Login.LoginUserNamePswError, errorMsg);
                                 else
-                                    Error = new CrawlException("30006", ErrorTips.ErrorLogin);
+                                    Error = new CrawlException(ErrorCode.Login.LoginFailsError, ErrorTips.ErrorLogin);
                             }
                         }
                         else if (AqBindController.All(i => step.CurrentUrl.ToLower().Contains(i.ToLower())))
@@ -376,7 +376,7 @@ namespace SEM.WebAutoLogin
                                             if (ScValidateErrorMsgRegex.IsMatch(result))
                                                 error = ScValidateErrorMsgRegex.Match(result).Groups["value"].Value.DecodeEncodedNonAsciiCharacters();
                                             LoginResult = WebLoginStatus.PasswordProtectionValidationFails;
-                                            Error = new CrawlException("30011", error);
+                                            Error = new CrawlException(ErrorCode.Login.PasswordProtectionValidationFailsError, error);
                                             step.State = LoginState.End;
                                             LoginResult = WebLoginStatus.PasswordProtectionValidationFails;
                                             break;
@@ -385,7 +385,7 @@ namespace SEM.WebAutoLogin
                                 else
                                 {
                                     LoginResult = WebLoginStatus.PasswordProtectionValidationFails;
-                                    Error = new CrawlException("30011", ErrorTips.ErrorScQuestionFails);
+                                    Error = new CrawlException(ErrorCode.Login.PasswordProtectionValidationFailsError, ErrorTips.ErrorScQuestionFails);
                                     step.State = LoginState.End;
                                     LoginResult = WebLoginStatus.PasswordProtectionValidationFails;
                                 }
@@ -393,7 +393,7 @@ namespace SEM.WebAutoLogin
                             else
                             {
                                 LoginResult = WebLoginStatus.PasswordProtectionValidationFails;
-                                Error = new CrawlException("30011", ErrorTips.ErrorScQuestionFails);
+                                Error = new CrawlException(ErrorCode.Login.PasswordProtectionValidationFailsError, ErrorTips.ErrorScQuestionFails);
                                 step.State = LoginState.End;
                             }
                         }
@@ -408,7 +408,7 @@ namespace SEM.WebAutoLogin
                             {
                                 //挑战链接与自己一样,比较奇怪会出现该情况
                                 LoginResult = WebLoginStatus.MobileProtectionValidationFails;
-                                Error = new CrawlException("30017", ErrorTips.ErrorScMobileFails);
+                                Error = new CrawlException(ErrorCode.Login.MobileProtectionValidationFailsError, ErrorTips.ErrorScMobileFails);
                                 step.State = LoginState.End;
                             }
                             else
@@ -444,12 +444,12 @@ namespace SEM.WebAutoLogin
                                             if (MobileValidateErrorMsgRegex.IsMatch(result))
                                                 error = MobileValidateErrorMsgRegex.Match(result).Groups["value"].Value.DecodeEncodedNonAsciiCharacters();
                                             LoginResult = WebLoginStatus.GetMobileSecurityCodeFailed;
-                                            Error = new CrawlException("30014", error);
+                                            Error = new CrawlException(ErrorCode.Login.GetMobileVCodeFailsError, error);
                                             break;
                                         default:
                                             //获取手机验证码失败
                                             LoginResult = WebLoginStatus.GetMobileSecurityCodeFailed;
-                                            Error = new CrawlException("30015", ErrorTips.ErrorMobileVCodeException);
+                                            Error = new CrawlException(ErrorCode.Login.GetMobileVCodeExceptionError, ErrorTips.ErrorMobileVCodeException);
                                             break;
                                     }
                                 }
@@ -457,7 +457,7 @@ namespace SEM.WebAutoLogin
                                 {
                                     //获取手机验证码失败
                                     LoginResult = WebLoginStatus.GetMobileSecurityCodeFailed;
-                                    Error = new CrawlException("30015", ErrorTips.ErrorMobileVCodeException);
+                                    Error = new CrawlException(ErrorCode.Login.GetMobileVCodeExceptionError, ErrorTips.ErrorMobileVCodeException);
                                 }
                             }
                         }
