@@ -177,8 +177,7 @@ namespace SEM.WebAutoLogin
             }
             catch (WebException ex)
             {
-                var status = ex.Status;
-                if (status == WebExceptionStatus.Timeout)
+                if (ex.Status == WebExceptionStatus.Timeout)
                 {
                     LoginResult = WebLoginStatus.GetSecurityCodeTimeOut;
                     Error = new CrawlException(ErrorCode.Login.GetVCodeTimeOutError, ErrorTips.ErrorVCodeTimeOut, ex);
