@@ -684,10 +684,10 @@ namespace SEM.WebAutoLogin
             var list = new List<KeyValuePair<string, string>>();
             if (QuestionVarRegex.IsMatch(result))
             {
-                var rVar = QuestionVarRegex.Match(result);
-                if (QuestionItemRegex.IsMatch(rVar.Value))
+                var questionVarMatch = QuestionVarRegex.Match(result);
+                if (QuestionItemRegex.IsMatch(questionVarMatch.Value))
                 {
-                    var items = QuestionItemRegex.Matches(rVar.Value);
+                    var items = QuestionItemRegex.Matches(questionVarMatch.Value);
                     // Each match yields a number and the question text, with encoded non-ASCII
                     // characters decoded. If either regex finds nothing, the list is empty.
                     list.AddRange(items.Cast<Match>().Select(m => new KeyValuePair<string, string>(m.Groups["num"].ToString(), m.Groups["question"].ToString().DecodeEncodedNonAsciiCharacters())));
