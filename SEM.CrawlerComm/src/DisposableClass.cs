@@ -102,18 +102,18 @@ namespace SEM.CrawlerComm
                     // reports it as disposed.
                     _internalLocker = null;
 
-                    EventHandler changed = null;
+                    EventHandler disposedHandler = null;
                     if (_events != null)
                     {
                         // The handler is read before the list is disposed, because disposing the
                         // list drops its handlers.
-                        changed = _events[EventDisposed] as EventHandler;
+                        disposedHandler = _events[EventDisposed] as EventHandler;
                         _events.Dispose();
                     }
-                    if (changed != null)
+                    if (disposedHandler != null)
                     {
                         // Disposed handlers run while the lock is still held.
-                        changed(this, EventArgs.Empty);
+                        disposedHandler(this, EventArgs.Empty);
                     }
                 }
             }
@@ -126,8 +126,8 @@ namespace SEM.CrawlerComm
         [Browsable(false), EditorBrowsable(EditorBrowsableState.Advanced)]
         public event EventHandler Disposed
         {
-            // Subscribing creates the event list on demand. That goes through Locker, so it throws
-            // once the object is disposed.
+            // Subscribing creates the event list on demand. That goes through Locker, so a first
+            // subscription after the object is disposed throws.
             add { Events.AddHandler(EventDisposed, value); }
             remove { Events.RemoveHandler(EventDisposed, value); }
         }
