@@ -96,9 +96,9 @@ namespace SEM.AutoBid.UI
 
         private void OnTaskStatusChanged(AutoBidTask currentTask)
         {
-            if (el != null)
+            if (autoBidTaskStatusChanged != null)
             {
-                el(currentTask);
+                autoBidTaskStatusChanged(currentTask);
             }
 
             RefreshTaskTreeControl(currentTask);
@@ -251,44 +251,44 @@ namespace SEM.AutoBid.UI
         }
 
         /// <summary>
-        /// Subscribers are stored in the field em, which RefreshTaskProgressControl raises with the
-        /// total and completed word counts.
+        /// Subscribers are stored in the field taskProgressChanged, which RefreshTaskProgressControl
+        /// raises with the total and completed word counts.
         /// </summary>
         public event Action<AutoBidTask, int, int> TaskProgressChanged
         {
-            add { em += value; }
-            remove { em -= value; }
+            add { taskProgressChanged += value; }
+            remove { taskProgressChanged -= value; }
         }
 
         public event Action<int> waitingGetRank
         {
-            add { en += value; }
-            remove { en -= value; }
+            add { waitingGetRankChanged += value; }
+            remove { waitingGetRankChanged -= value; }
         }
 
         private void RefreshTaskProgressControl(AutoBidTask currentTask)
         {
-            if (em != null)
+            if (taskProgressChanged != null)
             {
                 if (currentTask != null && currentTask.Summary != null)
                 {
                     // The summary is refreshed before the counts are read, so the counts reflect
                     // the latest word state. A task or summary that is null reports 0 and 0.
                     currentTask.Summary.RefreshSummaryBase(true);
-                    em(currentTask, currentTask.Summary.WordTotalCount, currentTask.Summary.WordCompletedCount);
+                    taskProgressChanged(currentTask, currentTask.Summary.WordTotalCount, currentTask.Summary.WordCompletedCount);
                 }
                 else
                 {
-                    em(currentTask, 0, 0);
+                    taskProgressChanged(currentTask, 0, 0);
                 }
             }
         }
 
         private void RefreshWaitingGetRank(int count)
         {
-            if (en != null)
+            if (waitingGetRankChanged != null)
             {
-                en(count);
+                waitingGetRankChanged(count);
             }
         }
 

@@ -24,8 +24,8 @@ namespace SEM.AutoBid.UI
         /// </summary>
         public event Action<AutoBidTask> AutoBidTaskStatusChanged
         {
-            add { el += value; }
-            remove { el -= value; }
+            add { autoBidTaskStatusChanged += value; }
+            remove { autoBidTaskStatusChanged -= value; }
         }
 
 

@@ -404,27 +404,27 @@ namespace SEM.AutoBid.UI
         {
             add
             {
-                Action<CustomTaskNode> taskCheckValueChanged;
-                Action<CustomTaskNode> a = this.ek;
+                Action<CustomTaskNode> seen;
+                Action<CustomTaskNode> current = this.taskTreeSelectedChanged;
                 do
                 {
-                    taskCheckValueChanged = a;
-                    Action<CustomTaskNode> b = (Action<CustomTaskNode>) Delegate.Combine(taskCheckValueChanged, value);
-                    a = Interlocked.CompareExchange<Action<CustomTaskNode>>(ref this.ek, b, taskCheckValueChanged);
+                    seen = current;
+                    Action<CustomTaskNode> combined = (Action<CustomTaskNode>) Delegate.Combine(seen, value);
+                    current = Interlocked.CompareExchange<Action<CustomTaskNode>>(ref this.taskTreeSelectedChanged, combined, seen);
                 }
-                while (a != taskCheckValueChanged);
+                while (current != seen);
             }
             remove
             {
-                Action<CustomTaskNode> taskCheckValueChanged;
-                Action<CustomTaskNode> a = this.ek;
+                Action<CustomTaskNode> seen;
+                Action<CustomTaskNode> current = this.taskTreeSelectedChanged;
                 do
                 {
-                    taskCheckValueChanged = a;
-                    Action<CustomTaskNode> b = (Action<CustomTaskNode>) Delegate.Remove(taskCheckValueChanged, value);
-                    a = Interlocked.CompareExchange<Action<CustomTaskNode>>(ref this.ek, b, taskCheckValueChanged);
+                    seen = current;
+                    Action<CustomTaskNode> reduced = (Action<CustomTaskNode>) Delegate.Remove(seen, value);
+                    current = Interlocked.CompareExchange<Action<CustomTaskNode>>(ref this.taskTreeSelectedChanged, reduced, seen);
                 }
-                while (a != taskCheckValueChanged);
+                while (current != seen);
             }
         }
 
@@ -461,9 +461,9 @@ namespace SEM.AutoBid.UI
         {
             if (this.treeListTask.FocusedNode != null)
             {
-                if (this.ek != null)
+                if (this.taskTreeSelectedChanged != null)
                 {
-                    this.ek(this.CurrentTaskNode);
+                    this.taskTreeSelectedChanged(this.CurrentTaskNode);
                 }
                 AutoBidTask task = this.CurrentTaskNode.Task;
                 this.RefreshTaskTreeControl(task);

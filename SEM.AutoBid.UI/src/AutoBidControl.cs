@@ -213,13 +213,13 @@ namespace SEM.AutoBid.UI
         private Action<int> taskStartChangedHandler;
 
         /// <summary>
-        /// Backing fields of the events: ek TaskTreeSelectedChanged, el AutoBidTaskStatusChanged
-        /// (raised by OnTaskStatusChanged), em TaskProgressChanged, en waitingGetRank.
+        /// Backing fields of the events TaskTreeSelectedChanged, AutoBidTaskStatusChanged (raised
+        /// by OnTaskStatusChanged), TaskProgressChanged and waitingGetRank, in that order.
         /// </summary>
-        private Action<CustomTaskNode> ek;
-        private Action<AutoBidTask> el;
-        private Action<AutoBidTask, int, int> em;
-        private Action<int> en;
+        private Action<CustomTaskNode> taskTreeSelectedChanged;
+        private Action<AutoBidTask> autoBidTaskStatusChanged;
+        private Action<AutoBidTask, int, int> taskProgressChanged;
+        private Action<int> waitingGetRankChanged;
 
         /// <summary>
         /// Designer-created components are freed here, not by the base class, so they are released
