@@ -63,8 +63,7 @@ namespace SEM.AutoBid.UI
         {
             get
             {
-                CustomTaskNode node = treeListTask.GetDataRecordByNode(treeListTask.FocusedNode) as CustomTaskNode;
-                return node;
+                return treeListTask.GetDataRecordByNode(treeListTask.FocusedNode) as CustomTaskNode;
             }
         }
         public SEMAccountData CurrentAccount
@@ -180,7 +179,7 @@ namespace SEM.AutoBid.UI
             List<AutoBidTask> tasks;
             foreach (long syncId in syncedIds)
             {
-                tasks = this.GetTasksFromTaskTree(new long?(syncId));
+                tasks = this.GetTasksFromTaskTree(syncId);
                 if ((tasks != null) && tasks.Any<AutoBidTask>())
                 {
                     allTasksBySyncIds.AddRange(tasks);
@@ -261,7 +260,7 @@ namespace SEM.AutoBid.UI
         private ApiTokenInfo GetTokenHandler(long accountId)
         {
             SEMAccountData account = AccountCacheManager.GetAccount(accountId);
-            ApiTokenInfo tokenInfo = new ApiTokenInfo {
+            return new ApiTokenInfo {
                 AccountId = account.ID,
                 AccountName = account.Name,
                 Cost = account.AccountCost,
@@ -269,7 +268,6 @@ namespace SEM.AutoBid.UI
                 Token = account.Token,
                 IsAssistValid = account.IsSpeedAccount
             };
-            return tokenInfo;
         }
 
         private ApiTokenInfo GetWrongPasswordTokenHandler(long accountId)
@@ -494,7 +492,7 @@ namespace SEM.AutoBid.UI
 
         private void CreateTask(long accountId, bool isTriggerEvent, AutoBidTask copyTask = null)
         {
-            CustomTaskNode newTask;
+            CustomTaskNode newNode;
             AutoBidTask task = null;
             if (copyTask != null)
             {
@@ -521,8 +519,8 @@ namespace SEM.AutoBid.UI
             }
             // The node is built from the saved task, so its Id is the one returned by SaveTask;
             // the tree row, the task cache and SelectTaskNode all key on that Id.
-            newTask = new CustomTaskNode(task.AccountId, task, 1);
-            this.taskTreeSource.Add(newTask);
+            newNode = new CustomTaskNode(task.AccountId, task, 1);
+            this.taskTreeSource.Add(newNode);
             AutoBidTaskCacheManager.AddTask(accountId, task);
             // Detach the focus handler while the data source is refreshed so the rebind and the
             // programmatic selection below do not run treeListTask_FocusedNodeChanged, which for
@@ -590,7 +588,7 @@ namespace SEM.AutoBid.UI
             // The list is looked up with accountId even when copyTask is given, while AccountId
             // above is taken from copyTask, so the name is unique only among the tasks of
             // accountId.
-            List<AutoBidTask> taskList = this.GetTasksFromTaskTree(new long?(accountId));
+            List<AutoBidTask> taskList = this.GetTasksFromTaskTree(accountId);
             int i = 0;
             string taskName = string.Empty;
             // Picks the first free suffix starting at 1. For new tasks with existing names
@@ -626,9 +624,9 @@ namespace SEM.AutoBid.UI
                 CustomTaskNode customNode = this.treeListTask.GetDataRecordByNode(treeNode) as CustomTaskNode;
                 if (customNode.ID == task.AccountId)
                 {
-                    foreach (TreeListNode node2 in treeNode.Nodes)
+                    foreach (TreeListNode taskTreeNode in treeNode.Nodes)
                     {
-                        CustomTaskNode customTaskNode = this.treeListTask.GetDataRecordByNode(node2) as CustomTaskNode;
+                        CustomTaskNode customTaskNode = this.treeListTask.GetDataRecordByNode(taskTreeNode) as CustomTaskNode;
                         if ((customTaskNode != null) && (customTaskNode.ID == task.Id))
                         {
                             return customTaskNode;

@@ -275,8 +275,7 @@ namespace SEM.AutoBid.UI
                     // Right-clicking focuses the node under the cursor first, so the menu state
                     // reflects that node rather than the one focused earlier.
                     treeListTask.FocusedNode = hitInfo.Node;
-                    var currentTask = CurrentTask;
-                    RefreshTaskMenuState(currentTask);
+                    RefreshTaskMenuState(CurrentTask);
                     OpenTaskMenu(Control.MousePosition);
                 }
             }
@@ -488,15 +487,15 @@ namespace SEM.AutoBid.UI
                     return;
                 }
 
-                var projectList = LocalDataBLL.Default.GetAllPlan(currentAccountId);
-                if (projectList != null && projectList.Any())
+                var planList = LocalDataBLL.Default.GetAllPlan(currentAccountId);
+                if (planList != null && planList.Any())
                 {
                     // Nodes are added flat with a level tag: account 0, plans 1, units 3. Parent
                     // links come from the node objects, not from the order of this list.
                     nodes.Add(new CustomAddingTreeNode(currentAccount, 0));
-                    foreach (var project in projectList)
+                    foreach (var plan in planList)
                     {
-                        nodes.Add(new CustomAddingTreeNode(project, 1));
+                        nodes.Add(new CustomAddingTreeNode(plan, 1));
                     }
                     var allUnit = LocalDataBLL.Default.GetAllUnit(currentAccountId);
                     var dicWordCountGroups = LocalDataBLL.Default.GetUnitKeywordCount(currentAccountId);
@@ -788,15 +787,15 @@ namespace SEM.AutoBid.UI
                 SetCheckedParentNodes(e.Node, e.Node.CheckState);
 
                 //重置所有账户节点树上的选据状态
-                CustomAddingTreeNode cnNode = treeListAddingWord.GetDataRecordByNode(e.Node) as CustomAddingTreeNode;
+                CustomAddingTreeNode clickedNode = treeListAddingWord.GetDataRecordByNode(e.Node) as CustomAddingTreeNode;
                 // Words can appear under both roots, so the roots of the other kind are recomputed
                 // after removal, leaving the clicked root as set above.
                 foreach (TreeListNode node in this.treeListAddingWord.Nodes)
                 {
-                    var proNode = this.treeListAddingWord.GetDataRecordByNode(node) as CustomAddingTreeNode;
-                    if (cnNode.isSEMObject != proNode.isSEMObject)
+                    var rootNode = this.treeListAddingWord.GetDataRecordByNode(node) as CustomAddingTreeNode;
+                    if (clickedNode.isSEMObject != rootNode.isSEMObject)
                     {
-                        if (proNode.isSEMObject)
+                        if (rootNode.isSEMObject)
                         {
                             this.ResetSEMNodeCheckState(node);
                         }
@@ -810,8 +809,6 @@ namespace SEM.AutoBid.UI
         }
         private void treeListAccount_BeforeCheckNode(object sender, CheckNodeEventArgs e)
         {
-            var node = this.treeListAddingWord.GetDataRecordByNode(e.Node) as CustomAddingTreeNode;
-
             // The prior state is kept so that AfterCheckNode can restore it when adding the words
             // fails.
             previousCheckState = e.PrevState;
@@ -850,7 +847,7 @@ namespace SEM.AutoBid.UI
         {
             if (node.ParentNode != null)
             {
-                bool b = false;
+                bool isMixed = false;
                 // The parent takes the child's state only when all siblings share it; otherwise it
                 // becomes indeterminate. The same state is then passed upward.
                 for (int i = 0; i < node.ParentNode.Nodes.Count; i++)
@@ -858,11 +855,11 @@ namespace SEM.AutoBid.UI
                     CheckState state = node.ParentNode.Nodes[i].CheckState;
                     if (!check.Equals(state))
                     {
-                        b = !b;
+                        isMixed = !isMixed;
                         break;
                     }
                 }
-                node.ParentNode.CheckState = b ? CheckState.Indeterminate : check;
+                node.ParentNode.CheckState = isMixed ? CheckState.Indeterminate : check;
                 SetCheckedParentNodes(node.ParentNode, check);
             }
         }
@@ -896,22 +893,22 @@ namespace SEM.AutoBid.UI
             }
             else if (nodeObj.isSEMObject == false && nodeObj.MonitorFolder is SEMMonitorFolderRoot == false)
             {
-                var projectIds = new List<long>();
+                var keywordIds = new List<long>();
                 if (nodeObj.MonitorFolder.KeywordIds != null && nodeObj.MonitorFolder.KeywordIds.Any())
                 {
-                    projectIds.AddRange(nodeObj.MonitorFolder.KeywordIds);
+                    keywordIds.AddRange(nodeObj.MonitorFolder.KeywordIds);
                 }
                 // A folder with no keyword ids leaves words null, and that null is still passed to
                 // AddWordsToTask.
-                if (projectIds.Any())
+                if (keywordIds.Any())
                 {
                     words = LocalDataBLL.Default.GetKeywordByCondition(
-                        CurrentAccount.ID, projectIds);
+                        CurrentAccount.ID, keywordIds);
                 }
             }
             else if (nodeObj.isSEMObject == false && nodeObj.MonitorFolder is SEMMonitorFolderRoot)
             {
-                var projectIds = new List<long>();
+                var keywordIds = new List<long>();
                 // The folder root gathers keyword ids from all child folders. Duplicate ids across
                 // folders are not removed here.
                 foreach (TreeListNode childNode in node.Nodes)
@@ -920,13 +917,13 @@ namespace SEM.AutoBid.UI
                     if (child != null
                         && child.MonitorFolder.KeywordIds != null && child.MonitorFolder.KeywordIds.Any())
                     {
-                        projectIds.AddRange(child.MonitorFolder.KeywordIds);
+                        keywordIds.AddRange(child.MonitorFolder.KeywordIds);
                     }
                 }
-                if (projectIds.Any())
+                if (keywordIds.Any())
                 {
                     words = LocalDataBLL.Default.GetKeywordByCondition(
-                        CurrentAccount.ID, projectIds);
+                        CurrentAccount.ID, keywordIds);
                 }
             }
             // The result of AddWordsToTask decides whether the check sticks or is reverted.

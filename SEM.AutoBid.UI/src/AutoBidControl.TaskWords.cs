@@ -130,13 +130,13 @@ namespace SEM.AutoBid.UI
         /// Marks every record whose name contains the text, ignoring case, so CustomDrawNodeCell
         /// paints it red; all other records are unmarked.
         /// </summary>
-        private void searchTextBoxAddWords_SearchButtonClicked(string obj)
+        private void searchTextBoxAddWords_SearchButtonClicked(string searchText)
         {
             if (this.treeListAddingWord.Nodes.Count > 0)
             {
                 foreach (var record in this.treeListAddingWord.DataSource as IList<CustomAddingTreeNode>)
                 {
-                    if (record.Name.ToLower().Contains(obj.ToLower()))
+                    if (record.Name.ToLower().Contains(searchText.ToLower()))
                     {
                         record.IsSearchedByText = true;
                     }
@@ -201,9 +201,7 @@ namespace SEM.AutoBid.UI
         {
             get
             {
-                var record = this.gridViewWords.GetFocusedRow() as AutoBidKeyword;
-
-                return record;
+                return this.gridViewWords.GetFocusedRow() as AutoBidKeyword;
             }
         }
 
@@ -312,16 +310,16 @@ namespace SEM.AutoBid.UI
             {
                 // Words already in the task, matched by KeywordId, are dropped first, so the limit
                 // below counts only genuinely new words.
-                var eWords = words.Where(
+                var newWords = words.Where(
                     w =>
                         !wordSource.Any(
                             ws =>
                                 ws.KeywordId == w.ID))
                     .ToList();
 
-                if (eWords.Any())
+                if (newWords.Any())
                 {
-                    var addingWords = eWords.Select(w => AutoBidKeyword.ConvertFromWord(CurrentAccount, CurrentTask, w));
+                    var addingWords = newWords.Select(w => AutoBidKeyword.ConvertFromWord(CurrentAccount, CurrentTask, w));
                     var willAddWords = new List<AutoBidKeyword>();
 
                     int currentWordsCount = this.wordSource.Count;
@@ -427,19 +425,19 @@ namespace SEM.AutoBid.UI
             {
                 // Ids not present in the task are ignored, so the delete call and the log count
                 // cover only words actually held.
-                var eIds = ids.Where(
+                var heldIds = ids.Where(
                     id => wordSource.Any(ws => ws.KeywordId == id)).ToList();
 
-                if (eIds.Any())
+                if (heldIds.Any())
                 {
-                    TaskBll.Instance.DeleteKeywords(CurrentAccount.ID, CurrentTask.Id, eIds);
+                    TaskBll.Instance.DeleteKeywords(CurrentAccount.ID, CurrentTask.Id, heldIds);
 
                     var deleteWords = new List<AutoBidKeyword>();
                     // Matches are collected into a separate list before removal because wordSource
                     // cannot be modified while it is being enumerated.
                     foreach (var word in wordSource)
                     {
-                        if (eIds.Contains(word.KeywordId))
+                        if (heldIds.Contains(word.KeywordId))
                         {
                             deleteWords.Add(word);
                         }
@@ -481,26 +479,24 @@ namespace SEM.AutoBid.UI
                 this.wordSource.GroupBy(word => word.Keyword.ParentID)
                 .Select(g => g);
 
-            var dic = counts.ToDictionary(item => item.Key, item => item.Count());
-
-            return dic;
+            return counts.ToDictionary(item => item.Key, item => item.Count());
         }
 
         private void gridViewWords_MouseUp(object sender, MouseEventArgs e)
         {
-            var hi = this.gridViewWords.CalcHitInfo(e.Location);
+            var hitInfo = this.gridViewWords.CalcHitInfo(e.Location);
 
-            if (e.Button == MouseButtons.Right && hi.InRow)
+            if (e.Button == MouseButtons.Right && hitInfo.InRow)
             {
                 // A right-click with no current selection first selects the clicked row so the
                 // context menu has a target; an existing selection is kept.
                 if(this.gridViewWords.SelectedRowsCount <= 0)
                 {
-                    this.gridViewWords.FocusedRowHandle = hi.RowHandle;
-                    if (!this.gridViewWords.IsRowSelected(hi.RowHandle))
+                    this.gridViewWords.FocusedRowHandle = hitInfo.RowHandle;
+                    if (!this.gridViewWords.IsRowSelected(hitInfo.RowHandle))
                     {
                         this.gridViewWords.ClearSelection();
-                        this.gridViewWords.SelectRow(hi.RowHandle);
+                        this.gridViewWords.SelectRow(hitInfo.RowHandle);
                     }
                 }
                 this.OpenGridContexMenu();
@@ -512,9 +508,9 @@ namespace SEM.AutoBid.UI
             CurrentRowHandle = -1;
         }
 
-        private void searchTextBoxWordsData_SearchButtonClicked(string obj)
+        private void searchTextBoxWordsData_SearchButtonClicked(string searchText)
         {
-            if(string.IsNullOrEmpty(obj))
+            if(string.IsNullOrEmpty(searchText))
             {
                 return;
             }
@@ -532,8 +528,8 @@ namespace SEM.AutoBid.UI
             {
                 var word = this.gridViewWords.GetRow(i) as AutoBidKeyword;
                 var matchSearching = isExactSearch
-                    ? string.Compare(word.Keyword.Name, obj, StringComparison.OrdinalIgnoreCase) == 0
-                    : word.Keyword.Name.ToLower().Contains(obj.ToLower());
+                    ? string.Compare(word.Keyword.Name, searchText, StringComparison.OrdinalIgnoreCase) == 0
+                    : word.Keyword.Name.ToLower().Contains(searchText.ToLower());
 
                 if (matchSearching)
                 {
