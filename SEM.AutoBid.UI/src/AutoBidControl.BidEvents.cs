@@ -29,7 +29,7 @@ namespace SEM.AutoBid.UI
         {
             // The work runs under AsyncRunner, and the current-task refresh below is outside that
             // delegate, so it cannot be assumed to see the saved state.
-            AsyncRunner.Run(CommonCenter.AppMainForm, "cancel task", "正在取消竞价任务...", (Action)delegate
+            AsyncRunner.Run(CommonCenter.AppMainForm, "cancel task", "正在取消竞价任务...", delegate
             {
                 foreach (AutoBidTask task in tasks)
                 {

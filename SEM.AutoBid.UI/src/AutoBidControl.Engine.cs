@@ -106,22 +106,22 @@ namespace SEM.AutoBid.UI
                 return false;
             }
 
-            var update = false;
+            var hasCookie = false;
             // A scheduled run ensures the cookie on the calling thread, while a manual run does it
             // under the busy mask.
             if (isBySchedule)//计划任务
             {
-                update = CookieManager.EnsureCookie(account, this);
+                hasCookie = CookieManager.EnsureCookie(account, this);
             }
             else
             {
                 AsyncMaskRunner.TaskRunnerInstance.DisplayMessage = "同步关键词数据...";
                 AsyncMaskRunner.TaskRunnerInstance.RunAction(() =>
                 {
-                    update = CookieManager.EnsureCookie(account, this);
+                    hasCookie = CookieManager.EnsureCookie(account, this);
                 });
             }
-            if (!update)
+            if (!hasCookie)
             {
                 AppendLog(task, new[] { $"{DateTime.Now:yyyy-MM-dd HH:mm:ss} 没有有效账户登录，竞价结束。" });
                 return false;
@@ -152,11 +152,11 @@ namespace SEM.AutoBid.UI
             // are logged and shown and never thrown.
             AutoBidPool.Start(task, unbannedWords, account, () =>
             {
-                var ck = CookieManager.GetCookie(account.ID);
+                var cookieInfo = CookieManager.GetCookie(account.ID);
                 AppendLog(task, new[] { $"{DateTime.Now:yyyy-MM-dd HH:mm:ss} 正在更新关键词数据..." });
                 try
                 {
-                    SEM.AutoBid.Business.TaskBll.Instance.SyncAutoBidInfo(account, task, unbannedWords, ck.Cookie, false, true);
+                    SEM.AutoBid.Business.TaskBll.Instance.SyncAutoBidInfo(account, task, unbannedWords, cookieInfo.Cookie, false, true);
                 }
                 catch (Exception ex)
                 {

@@ -45,7 +45,7 @@ namespace SEM.AutoBid.UI
                     if (dlg.DialogResult == DialogResult.OK)
                     {
                         var currentAccount = this.CurrentAccount;
-                        var flag = false;
+                        var isUploaded = false;
                         //关键字id、价格
                         var dicNewPrice = new Dictionary<long, float>(selectedObjs.Count());
                         var failedIds = new List<long>();
@@ -58,11 +58,11 @@ namespace SEM.AutoBid.UI
                         AsyncMaskRunner.TaskRunnerInstance.DisplayMessage = "正在更新所选词出价...";
                         AsyncMaskRunner.TaskRunnerInstance.RunAction(() =>//根据关键词id更新出价
                         {
-                            flag = UpdateKeywordPrice(ETermType.PC, dicNewPrice, failedIds, currentAccount);
+                            isUploaded = UpdateKeywordPrice(ETermType.PC, dicNewPrice, failedIds, currentAccount);
                         });
                         // When the whole update reports failure, nothing local changes and no
                         // warning is shown.
-                        if (!flag) return;
+                        if (!isUploaded) return;
                         var refreshDic = new Dictionary<long, float>();
                         //排除失败的关键词
                         foreach (var item in dicNewPrice)
@@ -147,8 +147,8 @@ namespace SEM.AutoBid.UI
                 var validCookies = CookieManager.EnsureCookie(this.CurrentAccount);
                 if (validCookies)//获取关键词pc有效排名
                 {
-                    BaiduAccountCookie ck = SEM.Autobid.Common.Cookie.CookieManager.GetCookie(CurrentAccount.ID);
-                    using (var dlg = new LocateWordForm(word.Keyword, ck.Cookie))
+                    BaiduAccountCookie cookieInfo = SEM.Autobid.Common.Cookie.CookieManager.GetCookie(CurrentAccount.ID);
+                    using (var dlg = new LocateWordForm(word.Keyword, cookieInfo.Cookie))
                     {
                         dlg.ShowDialog();
                     }

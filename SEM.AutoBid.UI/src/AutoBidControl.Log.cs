@@ -131,9 +131,9 @@ namespace SEM.AutoBid.UI
         }
 
 
-        private void Instance_LogStringPopRefresh(AutoBidTask arg1, IEnumerable<string> arg2)
+        private void Instance_LogStringPopRefresh(AutoBidTask task, IEnumerable<string> logs)
         {
-            AppendLog(arg1, arg2);
+            AppendLog(task, logs);
         }
 
         #region 竞价记录

@@ -190,16 +190,16 @@ namespace SEM.AutoBid.UI
                 }
 
                 var currentAccount = CurrentAccount;
-                bool flag = false;
+                bool hasCookie = false;
                 bool successed = false;
-                // The remote call runs behind a wait mask; flag and successed are read after
+                // The remote call runs behind a wait mask; hasCookie and successed are read after
                 // RunAction, so this code relies on RunAction returning only after the action
                 // ends.
                 AsyncMaskRunner.TaskRunnerInstance.DisplayMessage = "正在更新所选词的暂停启用状态...";
                 AsyncMaskRunner.TaskRunnerInstance.RunAction(() =>
                 {
-                    flag = CookieManager.EnsureCookie(currentAccount, this);
-                    if (!flag)
+                    hasCookie = CookieManager.EnsureCookie(currentAccount, this);
+                    if (!hasCookie)
                     {
                         return;
                     }
@@ -210,7 +210,7 @@ namespace SEM.AutoBid.UI
 
                 // A missing cookie ends the operation without a message, and local data is left
                 // unchanged.
-                if (!flag)
+                if (!hasCookie)
                 {
                     return;
                 }
@@ -265,12 +265,12 @@ namespace SEM.AutoBid.UI
                 }
 
                 var currentAccount = CurrentAccount;
-                bool flag = false;
+                bool hasCookie = false;
                 AsyncMaskRunner.TaskRunnerInstance.DisplayMessage = "正在更新所选词的匹配类型...";
                 AsyncMaskRunner.TaskRunnerInstance.RunAction(() =>
                 {
-                    flag = CookieManager.EnsureCookie(currentAccount, this);
-                    if (!flag)
+                    hasCookie = CookieManager.EnsureCookie(currentAccount, this);
+                    if (!hasCookie)
                     {
                         return;
                     }
@@ -279,7 +279,7 @@ namespace SEM.AutoBid.UI
                     TaskBll.Instance.UploadMatchType(currentAccount, cookie.Cookie, words.Select(w => w.KeywordId), editMatchType);
                 });
 
-                if (!flag)
+                if (!hasCookie)
                 {
                     return;
                 }
@@ -320,12 +320,12 @@ namespace SEM.AutoBid.UI
                 {
                     float newFactor = f.GetNewMFactor();
                     var currentAccount = CurrentAccount;
-                    bool flag = false;
+                    bool hasCookie = false;
                     AsyncMaskRunner.TaskRunnerInstance.DisplayMessage = "正在更新所选词移动初级比例...";
                     AsyncMaskRunner.TaskRunnerInstance.RunAction(() =>
                     {
-                        flag = CookieManager.EnsureCookie(currentAccount, this);
-                        if (!flag)
+                        hasCookie = CookieManager.EnsureCookie(currentAccount, this);
+                        if (!hasCookie)
                         {
                             return;
                         }
@@ -334,7 +334,7 @@ namespace SEM.AutoBid.UI
 
                     });
 
-                    if (!flag)
+                    if (!hasCookie)
                     {
                         return;
                     }
@@ -373,15 +373,15 @@ namespace SEM.AutoBid.UI
                 }
 
                 var currentAccount = CurrentAccount;
-                bool flag = false;
+                bool hasCookie = false;
                 // UploadPrice fills failedIds through its out parameter; the empty list covers the
                 // cookie-failure path.
                 List<long> failedIds = new List<long>();
                 AsyncMaskRunner.TaskRunnerInstance.DisplayMessage = "正在更新所选词出价...";
                 AsyncMaskRunner.TaskRunnerInstance.RunAction(() =>
                 {
-                    flag = CookieManager.EnsureCookie(currentAccount, this);
-                    if (!flag)
+                    hasCookie = CookieManager.EnsureCookie(currentAccount, this);
+                    if (!hasCookie)
                     {
                         return;
                     }
@@ -389,7 +389,7 @@ namespace SEM.AutoBid.UI
                     TaskBll.Instance.UploadPrice(currentAccount, cookie.Cookie, dicNewPrice, out failedIds);
                 });
 
-                if (!flag)
+                if (!hasCookie)
                 {
                     return;
                 }

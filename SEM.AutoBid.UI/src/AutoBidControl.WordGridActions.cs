@@ -560,12 +560,12 @@ namespace SEM.AutoBid.UI
             }
         }
 
-        void Instance_RefreshPositionCompleted(AutoBidTask obj)
+        void Instance_RefreshPositionCompleted(AutoBidTask task)
         {
-            AppendLog(obj, string.Format("[{0}]获取排名结束。", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")));
+            AppendLog(task, string.Format("[{0}]获取排名结束。", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")));
             // Completion can be raised for a task other than the one on screen. The log line is
             // still written, but the grid is refreshed only for the current task.
-            if (this.IsCurrentTask(obj.Id))
+            if (this.IsCurrentTask(task.Id))
             {
                 gridViewWords.RefreshData();
             }
@@ -575,14 +575,14 @@ namespace SEM.AutoBid.UI
         /// Saves each finished chunk's ranking data for its task. Only PC and Mobile are saved
         /// here, so a chunk reported with any other device value is not saved.
         /// </summary>
-        void Instance_RefreshChunkCompleted(AutoBidTask task, IEnumerable<AutoBidKeyword> obj, BidDevice device)
+        void Instance_RefreshChunkCompleted(AutoBidTask task, IEnumerable<AutoBidKeyword> words, BidDevice device)
         {
             if (device == BidDevice.PC)
             {
                 // The list is pre-sized to the chunk count. Count() enumerates the sequence once
                 // more.
-                List<CurrentPositionInfo> info = new List<CurrentPositionInfo>(obj.Count());
-                foreach (AutoBidKeyword item in obj)
+                List<CurrentPositionInfo> info = new List<CurrentPositionInfo>(words.Count());
+                foreach (AutoBidKeyword item in words)
                 {
                     info.Add(new CurrentPositionInfo()
                     {
@@ -601,8 +601,8 @@ namespace SEM.AutoBid.UI
             }
             else if (device == BidDevice.Mobile)
             {
-                 List<CurrentPositionInfo> info = new List<CurrentPositionInfo>(obj.Count());
-                foreach (AutoBidKeyword item in obj)
+                 List<CurrentPositionInfo> info = new List<CurrentPositionInfo>(words.Count());
+                foreach (AutoBidKeyword item in words)
                 {
                     info.Add(new CurrentPositionInfo()
                     {

@@ -300,8 +300,7 @@ namespace SEM.AutoBid.UI
             {
                 Directory.CreateDirectory(directory);
             }
-            string result = Path.Combine(directory, layoutFileName);
-            return result;
+            return Path.Combine(directory, layoutFileName);
         }
 
         /// <summary>
@@ -347,14 +346,14 @@ namespace SEM.AutoBid.UI
         /// </summary>
         private void LoadLayout(Stream stream)
         {
-            int a = stream.ReadByte();
-            int b = stream.ReadByte();
-            int c = stream.ReadByte();
-            int d = stream.ReadByte();
+            int highest = stream.ReadByte();
+            int second = stream.ReadByte();
+            int third = stream.ReadByte();
+            int lowest = stream.ReadByte();
             // The four bytes are read as a big-endian length that SaveLayout(Stream) wrote ahead
             // of the layout data. For example, bytes 0, 0, 1, 44 give 256 + 44 = 300, so a
             // 300-byte buffer is read and handed to the grid.
-            int length = (a << 24) + (b << 16) + (c << 8) + d;
+            int length = (highest << 24) + (second << 16) + (third << 8) + lowest;
             byte[] buffer = new Byte[length];
             stream.Read(buffer, 0, buffer.Length);
             using (MemoryStream ms = new MemoryStream(buffer))
