@@ -158,14 +158,14 @@ namespace SEM.AutoBid.UI
                 {
                     foreach (var plan in plans)
                     {
-                        var type = 0;
-                        // A plan status of 23 picks image index 1, the paused icon; every other
-                        // status uses index 0.
-                        if (plan.Status == 23)
+                        var imageIndex = 0;
+                        // A paused plan picks image index 1, the paused icon; every other status
+                        // uses index 0.
+                        if (plan.Status == (int)PlanStatus.Pause)
                         {
-                            type = 1;
+                            imageIndex = 1;
                         }
-                        loadedPlans.Add(new SyncPlanData(plan, type));
+                        loadedPlans.Add(new SyncPlanData(plan, imageIndex));
                     }
                 }
 

@@ -121,15 +121,15 @@ namespace SEM.AutoBid.UI.AutoBid.Getting
         /// <summary>
         /// 抓取回调
         /// </summary>
-        /// <param name="obj"></param>
+        /// <param name="state"></param>
         /// <param name="info"></param>
         /// <param name="word"></param>
         /// <param name="device"></param>
-        private void GetPositionCallBack(object obj, GetingPositionInfo info, AutoBidKeyword word, BidDevice device)
+        private void GetPositionCallBack(object state, GetingPositionInfo info, AutoBidKeyword word, BidDevice device)
         {
             // If the state is not a CrawlerItem, nothing is written to the word, but the
             // completion event still fires.
-            var item = obj as CrawlerItem;
+            var item = state as CrawlerItem;
             try
             {
                 if (item != null)
@@ -225,19 +225,19 @@ namespace SEM.AutoBid.UI.AutoBid.Getting
         {
             switch (errorCode)
             {
-                case "20004":
+                case ErrorCode.Network.VisitBusy:
                     return PositionValue.VisitBusy;
-                case "20003":
+                case ErrorCode.Network.AccessDenied:
                     return PositionValue.TokenInvalid;
-                case "20006":
-                case "20002":
-                case "20001":
-                case "10003":
+                case ErrorCode.Network.Unaccessible:
+                case ErrorCode.Network.TimeoutError:
+                case ErrorCode.Network.NetworkError:
+                case ErrorCode.Argument.InvalidAreaArgument:
                     return PositionValue.NetWorkError;
-                case "20005":
+                case ErrorCode.Network.UnknownError:
                     return PositionValue.InvalidArea;
-                case "10002":
-                case "10001":
+                case ErrorCode.Argument.InvalidArgument:
+                case ErrorCode.Argument.NullOrEmpty:
                 default:
                     return PositionValue.GetFailed;
             }
