@@ -144,9 +144,9 @@ namespace SEM.AutoBid.UI
             {
                 // The summary form follows progress only while it is open; the handler is removed
                 // after the modal dialog closes.
-                this.TaskProgressChanged += f.autoBidControl1_TaskProgressChanged;
+                this.TaskProgressChanged += f.AutoBidControl_TaskProgressChanged;
                 f.ShowDialog(this);
-                this.TaskProgressChanged -= f.autoBidControl1_TaskProgressChanged;
+                this.TaskProgressChanged -= f.AutoBidControl_TaskProgressChanged;
             }
         }
 

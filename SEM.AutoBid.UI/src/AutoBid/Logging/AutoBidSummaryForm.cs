@@ -7,7 +7,7 @@ using SEM.Autobid.Common.TaskModel;
 namespace SEM.AutoBid.UI.AutoBid.Logging
 {
     /// <summary>
-    /// 任务本次竞价的概况和进度；打开期间由 autoBidControl1_TaskProgressChanged 刷新。
+    /// 任务本次竞价的概况和进度；打开期间由 AutoBidControl_TaskProgressChanged 刷新。
     /// </summary>
     public class AutoBidSummaryForm : XtraForm
     {
@@ -58,7 +58,7 @@ namespace SEM.AutoBid.UI.AutoBid.Logging
         /// <summary>
         /// 只处理本窗口的任务；其他任务的进度不理会。
         /// </summary>
-        public void autoBidControl1_TaskProgressChanged(AutoBidTask task, int total, int completed)
+        public void AutoBidControl_TaskProgressChanged(AutoBidTask task, int total, int completed)
         {
             if (task != null && task.Id == this.task.Id)
             {
