@@ -131,9 +131,9 @@ namespace SEM.AutoBid.UI
         }
 
 
-        private void Instance_LogStringPopRefresh(AutoBidTask arg1, IEnumerable<string> arg2)
+        private void Instance_LogStringPopRefresh(AutoBidTask task, IEnumerable<string> logs)
         {
-            AppendLog(arg1, arg2);
+            AppendLog(task, logs);
         }
 
         #region 竞价记录
@@ -144,9 +144,9 @@ namespace SEM.AutoBid.UI
             {
                 // The summary form follows progress only while it is open; the handler is removed
                 // after the modal dialog closes.
-                this.TaskProgressChanged += f.autoBidControl1_TaskProgressChanged;
+                this.TaskProgressChanged += f.AutoBidControl_TaskProgressChanged;
                 f.ShowDialog(this);
-                this.TaskProgressChanged -= f.autoBidControl1_TaskProgressChanged;
+                this.TaskProgressChanged -= f.AutoBidControl_TaskProgressChanged;
             }
         }
 
