@@ -41,7 +41,7 @@ namespace SEM.Ajax.Supplier
         /// </summary>
         IDictionary<string, IEnumerable<long>> SyncAutoBidInfo(string cookie, long[] planIds, long[] unitIds, long[] keywordIds,
             ref IDictionary<long, float[]> planInfo, ref IDictionary<long, float[]> unitInfo, ref IDictionary<long, float[]> keywordInfo,
-            ref IDictionary<long, string[]> negateWordDic);
+            ref IDictionary<long, string[]> planRegions);
 
         /// <summary>
         /// 提交出价，返回成功的关键词及其状态，errors为失败的关键词及原因
@@ -96,7 +96,7 @@ namespace SEM.Ajax.Supplier
 
         public IDictionary<string, IEnumerable<long>> SyncAutoBidInfo(string cookie, long[] planIds, long[] unitIds, long[] keywordIds,
             ref IDictionary<long, float[]> planInfo, ref IDictionary<long, float[]> unitInfo, ref IDictionary<long, float[]> keywordInfo,
-            ref IDictionary<long, string[]> negateWordDic)
+            ref IDictionary<long, string[]> planRegions)
         {
             var plans = Request<List<Plan>>(cookie, "GET/plan", new { planIds = planIds });
             var units = Request<List<Unit>>(cookie, "GET/unit", new { unitIds = unitIds });
@@ -104,7 +104,7 @@ namespace SEM.Ajax.Supplier
             foreach (var plan in plans)
             {
                 planInfo[plan.Id] = new float[] { plan.Status };
-                negateWordDic[plan.Id] = plan.Regions;
+                planRegions[plan.Id] = plan.Regions;
             }
             foreach (var unit in units)
                 unitInfo[unit.Id] = new[] { unit.MaxPrice, unit.Status };
