@@ -145,9 +145,8 @@ namespace SEM.CrawlerEngine.Service
         private string Post(BaiduCrawlerRequest request, string cookie)
         {
             WaitForTurn(cookie);
-            var device = request.DeviceType == DeviceType.Mobile ? 2 : 1;
             var parameters = string.Format(request.DeviceType == DeviceType.Mobile ? CrawlerConfig.PromotionLiveMPostDataWithCodeParamsNoCode
-                : CrawlerConfig.PromotionLivePostDataWithCodeParamsNoCode, request.Keyword.Replace("\"", "\\\""), request.AreaCode, device);
+                : CrawlerConfig.PromotionLivePostDataWithCodeParamsNoCode, request.Keyword.Replace("\"", "\\\""), request.AreaCode, (int)request.DeviceType);
             var body = string.Format(request.Islive ? CrawlerConfig.PromotionLivePostDataWithCodeFormatLive : CrawlerConfig.PromotionLivePostDataWithCodeFormatPreview,
                 HttpUtility.UrlEncode(parameters), Helper.CookieValue(cookie, CrawlerConfig.PromotionLiveRegexUserIdPattern), Helper.CookieValue(cookie, CrawlerConfig.PromotionLiveRegexTokenPattern));
             try
