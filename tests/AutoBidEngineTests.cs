@@ -140,6 +140,8 @@ namespace SEM.AutoBid.Tests
                 Start(task, words);
                 Assert.True(SpinWait.SpinUntil(() => uploads >= 2, TimeSpan.FromSeconds(30)));
                 AutoBidPool.QuitBid(task);
+                // Neither left 排队中, 竞价中 or 上传出价中 nor ended as 异常 by the interrupt.
+                Assert.Equal(AutoBidKeywordStatus.Waiting, words[0].BidData.Status);
 
                 Assert.True(ended.WaitOne(TimeSpan.FromSeconds(10)));
                 Assert.Empty(plansCompleted);

@@ -77,7 +77,23 @@ namespace SEM.AutoBid.Engine
                     lock (threads)
                         threads.Add(worker);
                 }
-                done.Wait();
+                try
+                {
+                    done.Wait();
+                }
+                catch (ThreadInterruptedException)
+                {
+                    // 竞价被取消：等词的线程都结束，把排队中、竞价中和上传出价中的词放回待竞价，任务才结束
+                    done.Wait();
+                    var unfinished = new[] { AutoBidKeywordStatus.NormalWaitBid, AutoBidKeywordStatus.竞价中, AutoBidKeywordStatus.Uploading };
+                    foreach (var word in words.Where(w => unfinished.Contains(w.BidData.Status)))
+                    {
+                        word.BidData.Status = AutoBidKeywordStatus.Waiting;
+                        if (WordChanged != null)
+                            WordChanged(task, word);
+                    }
+                    throw;
+                }
             }, arg =>
             {
                 lock (Runs)
@@ -152,8 +168,9 @@ namespace SEM.AutoBid.Engine
                 {
                     Bid();
                 }
-                catch (ThreadInterruptedException)
+                catch (Exception ex) when (ex is ThreadInterruptedException || ex.InnerException is ThreadInterruptedException)
                 {
+                    // 竞价被取消（上传出价时中断被包在 WebException 里）：词的状态由任务线程处理
                     throw;
                 }
                 catch (Exception ex)
