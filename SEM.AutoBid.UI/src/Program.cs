@@ -21,6 +21,16 @@ namespace SEM.AutoBid.UI
             var mainForm = new MainForm();
             // 账户需要重新登录时弹出登录窗口，没有指定 owner 时以主窗口为 owner
             CookieManager.LoginHandler = (cookieInfo, owner) => BaiduLoginForm.ShowLogin(cookieInfo, owner ?? mainForm);
+            // 关闭时还有操作在执行（如取消竞价后保存数据）：先隐藏主窗口，操作都完成后再关闭，程序才退出
+            mainForm.FormClosing += (s, e) =>
+            {
+                if (!e.Cancel && AsyncRunner.IsRunning)
+                {
+                    e.Cancel = true;
+                    mainForm.Hide();
+                    AsyncRunner.AllCompleted += mainForm.Close;
+                }
+            };
             Application.Run(mainForm);
         }
 

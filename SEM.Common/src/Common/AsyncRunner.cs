@@ -10,6 +10,24 @@ namespace SEM.Common
     public static class AsyncRunner
     {
         /// <summary>
+        /// 已开始、还没有完成的操作数（只在界面线程上变化）
+        /// </summary>
+        private static int runningCount;
+
+        /// <summary>
+        /// 操作全部完成时（界面线程上）发生
+        /// </summary>
+        public static event System.Action AllCompleted;
+
+        /// <summary>
+        /// 是否还有操作没有完成
+        /// </summary>
+        public static bool IsRunning
+        {
+            get { return runningCount > 0; }
+        }
+
+        /// <summary>
         /// isAsync 为 false 时以模态提示窗等待，操作完成后才返回；为 true 时立即返回，操作完成后关闭提示窗。
         /// 操作抛出的异常只记入日志。
         /// </summary>
@@ -32,8 +50,11 @@ namespace SEM.Common
                     if (result.Exception != null)
                         LogHandlerService.DefaultLogger.WriteLog(result.Exception);
                     form.Close();
+                    if (--runningCount == 0 && AllCompleted != null)
+                        AllCompleted();
                 });
             };
+            runningCount++;
             if (isAsync)
                 form.Show(owner);
             else
